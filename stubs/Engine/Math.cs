@@ -1,0 +1,166 @@
+// Stand-in for the Unity engine's value types (not the engine): vectors, colours, rectangles,
+// rotations and the math helpers the scripts call.
+using System;
+
+namespace UnityEngine
+{
+	public struct Vector2
+	{
+		public float x, y;
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
+		public static Vector2 zero { get { return new Vector2(0, 0); } }
+		public static Vector2 one { get { return new Vector2(1, 1); } }
+		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
+		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
+		public static Vector2 operator *(Vector2 a, float f) { return new Vector2(a.x * f, a.y * f); }
+		public static bool operator ==(Vector2 a, Vector2 b) { return a.x == b.x && a.y == b.y; }
+		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
+		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
+		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+		public override bool Equals(object o) { return o is Vector2 v && v == this; }
+		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode(); }
+		public override string ToString() { return "(" + x + ", " + y + ")"; }
+	}
+
+	public struct Vector3
+	{
+		public float x, y, z;
+		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
+		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
+		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
+		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
+		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
+		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
+		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
+		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
+		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
+		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
+		public void Normalize() { this = normalized; }
+		public void Set(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
+		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float d) { Vector3 v = b - a; float m = v.magnitude; return m <= d || m == 0 ? b : a + v / m * d; }
+		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+		internal static Vector3 Inverse(Vector3 a) { return new Vector3(a.x == 0 ? 0 : 1 / a.x, a.y == 0 ? 0 : 1 / a.y, a.z == 0 ? 0 : 1 / a.z); }
+		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+		public static Vector3 operator *(Vector3 a, float f) { return new Vector3(a.x * f, a.y * f, a.z * f); }
+		public static Vector3 operator *(float f, Vector3 a) { return a * f; }
+		public static Vector3 operator /(Vector3 a, float f) { return new Vector3(a.x / f, a.y / f, a.z / f); }
+		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-10f; }
+		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+		public override bool Equals(object o) { return o is Vector3 v && v == this; }
+		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode(); }
+		public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
+	}
+
+	public struct Quaternion
+	{
+		public float x, y, z, w;
+		Vector3 m_euler;
+		public static Quaternion identity { get { return new Quaternion { w = 1 }; } }
+		public Vector3 eulerAngles { get { return m_euler; } set { m_euler = value; } }
+		public static Quaternion Euler(Vector3 v) { return new Quaternion { w = 1, m_euler = v }; }
+		public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
+		public static Quaternion LookRotation(Vector3 forward)
+		{
+			float yaw = (float)(Math.Atan2(forward.x, forward.z) * 180 / Math.PI);
+			return Euler(0, yaw, 0);
+		}
+	}
+
+	public struct Color
+	{
+		public float r, g, b, a;
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+		public static Color white { get { return new Color(1, 1, 1, 1); } }
+		public static Color black { get { return new Color(0, 0, 0, 1); } }
+		public static Color red { get { return new Color(1, 0, 0, 1); } }
+		public static Color green { get { return new Color(0, 1, 0, 1); } }
+		public static Color blue { get { return new Color(0, 0, 1, 1); } }
+		public static Color yellow { get { return new Color(1, 0.92f, 0.016f, 1); } }
+		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
+		public static Color gray { get { return grey; } }
+		public static Color clear { get { return new Color(0, 0, 0, 0); } }
+		public static Color Lerp(Color a, Color b, float t) { t = Mathf.Clamp01(t); return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t); }
+		public static Color operator *(Color c, float f) { return new Color(c.r * f, c.g * f, c.b * f, c.a * f); }
+		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
+		public static bool operator !=(Color x, Color y) { return !(x == y); }
+		public override bool Equals(object o) { return o is Color c && c == this; }
+		public override int GetHashCode() { return r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode() ^ a.GetHashCode(); }
+		public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
+	}
+	public struct Color32
+	{
+		public byte r, g, b, a;
+		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
+		public static implicit operator Color32(Color c) { return new Color32((byte)(c.r * 255), (byte)(c.g * 255), (byte)(c.b * 255), (byte)(c.a * 255)); }
+	}
+
+	public struct Rect
+	{
+		public float x, y, width, height;
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public bool Contains(Vector2 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
+	}
+
+	public static class Mathf
+	{
+		public const float PI = (float)Math.PI;
+		public const float Infinity = float.PositiveInfinity;
+		public const float Epsilon = float.Epsilon;
+		public const float Deg2Rad = PI / 180f;
+		public const float Rad2Deg = 180f / PI;
+		public static float Abs(float f) { return Math.Abs(f); }
+		public static int Abs(int f) { return Math.Abs(f); }
+		public static float Min(float a, float b) { return Math.Min(a, b); }
+		public static int Min(int a, int b) { return Math.Min(a, b); }
+		public static float Max(float a, float b) { return Math.Max(a, b); }
+		public static int Max(int a, int b) { return Math.Max(a, b); }
+		public static float Clamp(float v, float a, float b) { return v < a ? a : v > b ? b : v; }
+		public static int Clamp(int v, int a, int b) { return v < a ? a : v > b ? b : v; }
+		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
+		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+		public static float MoveTowards(float a, float b, float d) { return Math.Abs(b - a) <= d ? b : a + Math.Sign(b - a) * d; }
+		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
+		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
+		public static float Floor(float f) { return (float)Math.Floor(f); }
+		public static float Round(float f) { return (float)Math.Round(f); }
+		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
+		public static float Sin(float f) { return (float)Math.Sin(f); }
+		public static float Cos(float f) { return (float)Math.Cos(f); }
+		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+		public static float Sign(float f) { return f >= 0 ? 1f : -1f; }
+		public static bool Approximately(float a, float b) { return Math.Abs(a - b) < 1e-6f; }
+		public static float PingPong(float t, float l) { t %= 2 * l; return t > l ? 2 * l - t : t; }
+	}
+
+	public static class Random
+	{
+		static System.Random s_rand = new System.Random();
+		public static void InitState(int seed) { s_rand = new System.Random(seed); }
+		public static int Range(int min, int max) { return max <= min ? min : s_rand.Next(min, max); }
+		public static float Range(float min, float max) { return min + (float)s_rand.NextDouble() * (max - min); }
+		public static float value { get { return (float)s_rand.NextDouble(); } }
+	}
+
+	public struct LayerMask
+	{
+		static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		public int value;
+		public static int NameToLayer(string n) { int i = Array.IndexOf(s_names, n); return i; }
+		public static int GetMask(params string[] names) { int m = 0; foreach (string n in names) { int i = NameToLayer(n); if (i >= 0) m |= 1 << i; } return m; }
+		public static implicit operator int(LayerMask m) { return m.value; }
+	}
+}
