@@ -15,11 +15,13 @@ public class TypogenicText : MonoBehaviour
 	public float Tracking;
 	public float Leading;
 	public float WordWrap;
+	/// <summary>Height of the text block: one unit of Size per line (no renderer).</summary>
+	public float Height { get { return string.IsNullOrEmpty(Text) ? 0f : Text.Split('\n').Length * Size / 100f; } }
 	public void RebuildMesh() { }
 }
 
-namespace Tacticsoft { }
-namespace ArabicSupport { }
+namespace Tacticsoft { public class TableView : UnityEngine.MonoBehaviour { } }
+namespace ArabicSupport { public static class ArabicFixer { } }
 
 namespace CodeStage.AntiCheat.ObscuredTypes
 {

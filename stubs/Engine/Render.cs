@@ -73,6 +73,7 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 		public bool flipX { get; set; }
 		public bool flipY { get; set; }
+		public Bounds bounds { get { return new Bounds { size = sprite == null ? Vector3.zero : new Vector3(sprite.rect.width, sprite.rect.height, 0) / sprite.pixelsPerUnit }; } }
 	}
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
@@ -191,7 +192,7 @@ namespace UnityEngine
 		public byte[] bytes { get; private set; } = new byte[0];
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 		public float progress { get { return 1f; } }
-		public AssetBundle assetBundle { get; internal set; }
+		public AssetBundle assetBundle { get; set; }
 		public Texture2D texture
 		{
 			get
@@ -213,4 +214,8 @@ namespace UnityEngine
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 		public void Dispose() { }
 	}
+}
+namespace UnityEngine
+{
+	public class TextMesh : Component { public string text { get; set; } = string.Empty; public float characterSize { get; set; } = 1; public Color color { get; set; } = Color.white; public int fontSize { get; set; } }
 }
