@@ -193,6 +193,13 @@ public class GuildItemSlot
             return m_strItmId;
         }
     }
+    public string CodeName
+    {
+        get
+        {
+            return m_strItmId;
+        }
+    }
     public int Count
     {
         get

@@ -125,7 +125,8 @@ namespace UnityEngine
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get; internal set; } = true;
+		internal virtual bool Done { get { return true; } }
+		public bool isDone { get { return Done; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public bool allowSceneActivation { get; set; } = true;
 		public int priority { get; set; }

@@ -219,3 +219,58 @@ namespace UnityEngine
 {
 	public class TextMesh : Component { public string text { get; set; } = string.Empty; public float characterSize { get; set; } = 1; public Color color { get; set; } = Color.white; public int fontSize { get; set; } }
 }
+
+namespace UnityEngine.Networking
+{
+	/// <summary>Posts a form over HTTP on a worker; isDone once the answer (or the failure) is in.</summary>
+	public class UnityWebRequest : IDisposable
+	{
+		static readonly System.Net.Http.HttpClient s_client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		readonly string m_strUrl;
+		readonly System.Collections.Generic.Dictionary<string, string> m_form;
+		System.Threading.Tasks.Task m_task;
+		public DownloadHandler downloadHandler { get; } = new DownloadHandler();
+		public string error { get; private set; }
+		public long responseCode { get; private set; }
+		public bool isDone { get { return m_task != null && m_task.IsCompleted; } }
+		public string url { get { return m_strUrl; } }
+		UnityWebRequest(string url, System.Collections.Generic.Dictionary<string, string> form) { m_strUrl = url; m_form = form; }
+		public static UnityWebRequest Post(string url, WWWForm form) { return new UnityWebRequest(url, form.m_fields); }
+		public static UnityWebRequest Get(string url) { return new UnityWebRequest(url, null); }
+		public AsyncOperation SendWebRequest()
+		{
+			WebOperation op = new WebOperation(this);
+			m_task = System.Threading.Tasks.Task.Run(async () =>
+			{
+				try
+				{
+					System.Net.Http.HttpResponseMessage r = m_form == null ? await s_client.GetAsync(m_strUrl)
+						: await s_client.PostAsync(m_strUrl, new System.Net.Http.FormUrlEncodedContent(m_form));
+					responseCode = (long)r.StatusCode;
+					downloadHandler.text = await r.Content.ReadAsStringAsync();
+					if (!r.IsSuccessStatusCode) error = "HTTP " + responseCode;
+				}
+				catch (Exception e) { error = e.Message; }
+			});
+			return op;
+		}
+		public void Dispose() { }
+		class WebOperation : AsyncOperation
+		{
+			readonly UnityWebRequest m_req;
+			public WebOperation(UnityWebRequest r) { m_req = r; }
+			internal override bool Done { get { return m_req.isDone; } }
+		}
+	}
+	public class DownloadHandler { public string text { get; internal set; } = string.Empty; }
+}
+
+namespace UnityEngine
+{
+	public class WWWForm
+	{
+		internal readonly System.Collections.Generic.Dictionary<string, string> m_fields = new System.Collections.Generic.Dictionary<string, string>();
+		public void AddField(string name, string value) { m_fields[name] = value ?? string.Empty; }
+		public void AddField(string name, int value) { m_fields[name] = value.ToString(); }
+	}
+}
