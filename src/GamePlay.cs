@@ -28,6 +28,11 @@ public class GamePlay
 	JsonData m_jsSave;
 	Dictionary<int, TeamSlot> m_dicTeam = new Dictionary<int, TeamSlot>();
 
+	public JsonData SaveData
+	{
+		get { return m_jsSave; }
+	}
+
 	static string SavePath
 	{
 		get { return Path.Combine(Application.persistentDataPath, "save.json"); }
