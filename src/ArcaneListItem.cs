@@ -13,7 +13,7 @@ public class ArcaneListItem : MonoBehaviour
 		gameObject.SetActive(acData != null);
 		if (acData == null)
 			return;
-		transform.Find("text_title").GetComponent<TypogenicText>().Text = bShowTitle ? acData.TITLE : string.Empty;
+		transform.Find("text_title").GetComponent<TypogenicText>().Text = bShowTitle ? acData.Title : string.Empty;
 		transform.Find("lock").gameObject.SetActive(bShowLock);
 		GameUtil.UpdateBtnSelected(gameObject, bCanUse ? GameUtil.colorEnable : GameUtil.colorDisable, false);
 	}

@@ -12,7 +12,7 @@ public class GameListView : MonoBehaviour
 	protected int m_nNumColInRow = 1;
 	protected float m_fOffsetX = 0f;
 	protected float m_fOffsetY = 0f;
-	protected List<GameListItem> m_listItem = new List<GameListItem>();
+	protected List<GameListItem> m_listItemBuffer = new List<GameListItem>();
 
 	void Start()
 	{
@@ -45,11 +45,11 @@ public class GameListView : MonoBehaviour
 	{
 		if (m_Drag == null)
 			m_Drag = transform.Find("list").GetComponent<GameDrag>();
-		if (bReset || m_listItem.Count == 0)
+		if (bReset || m_listItemBuffer.Count == 0)
 		{
-			foreach (GameListItem it in m_listItem)
+			foreach (GameListItem it in m_listItemBuffer)
 				if (it != null) Destroy(it.gameObject);
-			m_listItem.Clear();
+			m_listItemBuffer.Clear();
 			for (int i = 0; i < m_nDataCount; i++)
 			{
 				GameObject go = GetListItem();
@@ -59,15 +59,21 @@ public class GameListView : MonoBehaviour
 				go.transform.localPosition = new Vector3((i % nCol) * (1f + m_fOffsetX), -(i / nCol) * (1f + m_fOffsetY), 0f);
 				GameListItem item = go.GetComponent<GameListItem>();
 				item.ItemId = i;
-				m_listItem.Add(item);
+				m_listItemBuffer.Add(item);
 			}
 		}
-		foreach (GameListItem it in m_listItem)
+		foreach (GameListItem it in m_listItemBuffer)
 			UpdateListItem(it);
 	}
 
-	public List<GameListItem> Items()
+	/// <summary>
+	/// Puts the rows under another list object from now on.
+	/// </summary>
+	public void ChangeList(Transform tfList)
 	{
-		return m_listItem;
+		foreach (GameListItem it in m_listItemBuffer)
+			if (it != null) Destroy(it.gameObject);
+		m_listItemBuffer.Clear();
+		m_Drag = tfList.GetComponent<GameDrag>();
 	}
 }

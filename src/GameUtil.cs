@@ -37,6 +37,14 @@ public class GameUtil
 		return js.ToString();
 	}
 
+	/// <summary>
+	/// The text of strKey with {0}, {1}, ... replaced by the values.
+	/// </summary>
+	public static string TEXT(string strKey, params object[] arValue)
+	{
+		return string.Format(TEXT(strKey), arValue);
+	}
+
 	public static void SetDefaultLang()
 	{
 		OptionSetting.SetLanguage(1);

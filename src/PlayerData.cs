@@ -95,9 +95,9 @@ public class PlayerData
 		}
 	}
 
-	public List<SummonTier> SUMMONTIER
+	public SummonTier[] SUMMONTIER
 	{
-		get { return m_listSummonTier; }
+		get { return m_listSummonTier.ToArray(); }
 	}
 
 	/// <summary>

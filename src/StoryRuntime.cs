@@ -15,9 +15,12 @@ public class StoryRuntime
 		return s_story;
 	}
 
-	public bool IsLock()
+	/// <summary>
+	/// True while a story runs and waits for something other than this button.
+	/// </summary>
+	public bool IsLock(string strButton)
 	{
-		return m_bRun;
+		return m_bRun && StorySystem.s_strWaitMessage != strButton;
 	}
 
 	public bool IsLockMode()
