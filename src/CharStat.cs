@@ -45,7 +45,8 @@ public class CharStat
 	/// </summary>
 	public bool IsHasBuffDebuffAlready(SkillEffect fx)
 	{
-		return m_listBuff.Exists(b => b.m_effect.Muskcehc().Count == fx.Muskcehc().Count && System.Linq.Enumerable.SequenceEqual(b.m_effect.Muskcehc(), fx.Muskcehc()));
+		List<byte> fxData = fx.Muskcehc();
+		return m_listBuff.Exists(b => System.Linq.Enumerable.SequenceEqual(b.m_effect.Muskcehc(), fxData));
 	}
 
 	public void AddBuffDebuffStat(SkillEffect fx, int nLevel, bool bFromSkill, bool bStack, int nCount, bool bEndless, bool bShow)

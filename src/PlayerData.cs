@@ -13,6 +13,7 @@ public class PlayerData
 	public static List<int> s_LibHeroEnable = new List<int>();
 
 	JsonData m_js;
+	static JsonData s_jsVip;
 	List<GuildItemSlot> m_listItem = new List<GuildItemSlot>();
 	List<SummonTier> m_listSummonTier = new List<SummonTier>();
 
@@ -87,7 +88,9 @@ public class PlayerData
 	{
 		get
 		{
-			JsonData js = GameUtil.GetJsonFromFileResources("vipdata");
+			if (s_jsVip == null)
+				s_jsVip = GameUtil.GetJsonFromFileResources("vipdata");
+			JsonData js = s_jsVip;
 			int nLv = 0;
 			while (js != null && GameUtil.JsonDataContainsKey(js, "vip_" + (nLv + 1)) && VIPPOINT >= int.Parse(js["vip_" + (nLv + 1)]["exp"].ToString()))
 				nLv++;
