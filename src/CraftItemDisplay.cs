@@ -19,4 +19,9 @@ public class CraftItemDisplay : MonoBehaviour
 		transform.Find("text_num").GetComponent<TypogenicText>().Text = "X " + nCount;
 		GetComponent<HudInput>().SetMouseUpCallback(go => Destroy(gameObject));
 	}
+
+	public void ChangeLayers(int nLayer)
+	{
+		GameUtil.ChangeLayers(nLayer, gameObject);
+	}
 }

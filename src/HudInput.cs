@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Button of the HUD: the engine's mouse messages on this object call the mouse-up callback while
-/// m_bEnable is on.
+/// m_bEnable is on. Up is set for the frame of a mouse up, read in Update and cleared after it.
 /// </summary>
 public class HudInput : MonoBehaviour
 {
@@ -11,10 +11,26 @@ public class HudInput : MonoBehaviour
 	public GameDrag m_Drag;
 	Action<GameObject> m_acMouseUp;
 	bool m_bDown;
+	bool m_bUp;
 
 	public bool Down
 	{
 		get { return m_bDown; }
+	}
+
+	public bool Up
+	{
+		get { return m_bUp; }
+	}
+
+	public void Show()
+	{
+		gameObject.SetActive(true);
+	}
+
+	public void Hide()
+	{
+		gameObject.SetActive(false);
 	}
 
 	public void SetMouseUpCallback(Action<GameObject> ac)
@@ -25,6 +41,12 @@ public class HudInput : MonoBehaviour
 	public void ClearBtn()
 	{
 		m_bDown = false;
+		m_bUp = false;
+	}
+
+	void LateUpdate()
+	{
+		m_bUp = false;
 	}
 
 	void OnMouseDown()
@@ -38,6 +60,7 @@ public class HudInput : MonoBehaviour
 		m_bDown = false;
 		if (!m_bEnable || !isActiveAndEnabled)
 			return;
+		m_bUp = true;
 		if (m_acMouseUp != null)
 			m_acMouseUp(gameObject);
 	}
