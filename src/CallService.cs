@@ -84,6 +84,8 @@ public class CallService
 	public void UpgradeGuild(Action<bool, string> ac, int nGuildId) { Send("UpgradeGuild", ac, "guild_id", nGuildId); }
 	public void GuildShop(Action<bool, string> ac) { Send("GuildShop", ac); }
 	public void BuyItem(Action<bool, string> ac, string strItemId, string strShop) { Send("BuyItem", ac, "item_id", strItemId, "shop", strShop); }
+	public void BuyGold(Action<bool, string> ac, string strShopId) { Send("BuyGold", ac, "shop_id", strShopId); }
+	public void PurchaseDiamond(Action<bool, string> ac, string strProduct) { Send("PurchaseDiamond", ac, "product", strProduct); }
 	public void Summon(Action<bool, string> ac, string strSummonId, int nType) { Send("Summon", ac, "summon_id", strSummonId, "type", nType); }
 	public void UnderWorldAreaList(Action<bool, string> ac) { Send("UnderWorldAreaList", ac); }
 	public void UnderWorldStageList(Action<bool, string> ac, string strAreaId, int nConfirm) { Send("UnderWorldStageList", ac, "area_id", strAreaId, "confirm", nConfirm); }
