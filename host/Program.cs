@@ -1,0 +1,122 @@
+// The start: does the engine's part for the game's scripts and no more. It loads the scene named
+// on the command line by making that scene's script object, runs frames, makes the script object
+// of each scene the game loads next, and reads commands from stdin, one a line:
+//   click [path]          mouse down and up on the object (HudInput, Button, IPointerClickHandler)
+//   key <KeyCode>         a key press
+//   set <path> <value>    an InputField's text, or a Toggle on/off (true/false)
+//   send <path> <method> [arg]   a message to the object's scripts, as a scene's button does
+//   frames <n>            runs n frames
+//   show <path>           prints the object and those under it, each with its texts, and
+//                         (hidden) for one that is not active
+//   quit
+// Every command but frames, show and quit is followed by one frame. The first run seeds
+// persistentDataPath with the cached game tables and the save from Data/, as the game's download
+// would.
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+static class Program
+{
+	static int Main(string[] args)
+	{
+		Seed();
+		SceneManager.sceneLoaded += (scene, mode) => {
+			Console.WriteLine("scene: " + scene.name);
+			Type t = typeof(SceneManage).Assembly.GetType(scene.name);
+			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t))
+				new GameObject(scene.name).AddComponent(t);
+		};
+		SceneManager.LoadScene(args.Length > 0 ? args[0] : "SceneSplash");
+		Frames(1);
+		for (string line; !Application.s_bQuit && (line = Console.ReadLine()) != null; )
+		{
+			string[] w = line.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0 || w[0].StartsWith("#")) continue;
+			switch (w[0])
+			{
+				case "quit": return 0;
+				case "frames": Frames(int.Parse(w[1])); continue;
+				case "show": Show(Lookup(w[1]).transform, w[1]); continue;
+				case "click": Click(w.Length > 1 ? Lookup(string.Join(" ", w.Skip(1))) : null); break;
+				case "key": Input.PressKey(Enum.Parse<KeyCode>(w[1], true)); break;
+				case "set": Set(Lookup(w[1]), w.Length > 2 ? string.Join(" ", w.Skip(2)) : string.Empty); break;
+				case "send": Lookup(w[1]).SendMessage(w[2], w.Length > 3 ? w[3] : null); break;
+				default: Console.WriteLine("unknown command: " + w[0]); continue;
+			}
+			Frames(1);
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// The object at a slash path from a root, hidden ones too; a path the scene lacks is made
+	/// blank, as the engine's Find does.
+	/// </summary>
+	static GameObject Lookup(string strPath)
+	{
+		string[] parts = strPath.Trim('/').Split('/');
+		foreach (GameObject root in Loop.RootObjects.Where(r => r.name == parts[0]))
+		{
+			Transform t = root.transform;
+			for (int i = 1; t != null && i < parts.Length; i++)
+				t = t.Cast<Transform>().FirstOrDefault(c => c.name == parts[i]);
+			if (t != null)
+				return t.gameObject;
+		}
+		return GameObject.Find(strPath);
+	}
+
+	static void Seed()
+	{
+		string strData = Path.Combine(AppContext.BaseDirectory, "Data");
+		Directory.CreateDirectory(Application.persistentDataPath);
+		foreach (string f in Directory.Exists(strData) ? Directory.GetFiles(strData) : new string[0])
+		{
+			string strTo = Path.Combine(Application.persistentDataPath, Path.GetFileName(f));
+			if (!File.Exists(strTo))
+				File.Copy(f, strTo);
+		}
+	}
+
+	static void Frames(int n)
+	{
+		for (int i = 0; i < n && !Application.s_bQuit; i++)
+		{
+			Loop.Frame();
+			Thread.Sleep(1);
+		}
+	}
+
+	static void Click(GameObject go)
+	{
+		Input.Click(0);
+		if (go == null) return;
+		go.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
+		foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>())
+			h.OnPointerClick(new PointerEventData(null));
+	}
+
+	static void Set(GameObject go, string strValue)
+	{
+		if (strValue == "true" || strValue == "false")
+			go.GetComponent<Toggle>().isOn = bool.Parse(strValue);
+		else
+			go.GetComponent<InputField>().text = strValue;
+	}
+
+	static void Show(Transform t, string strPath)
+	{
+		string strText = string.Concat(t.GetComponents<TypogenicText>().Select(x => x.Text).Concat(t.GetComponents<Text>().Select(x => x.text))
+			.Concat(t.GetComponents<TextMesh>().Select(x => x.text)));
+		Console.WriteLine(strPath + (t.gameObject.activeInHierarchy ? string.Empty : " (hidden)") + (strText.Length > 0 ? ": " + strText : string.Empty));
+		foreach (Transform c in t)
+			Show(c, strPath + "/" + c.name);
+	}
+}
