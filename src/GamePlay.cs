@@ -5,7 +5,8 @@ using LitJson;
 
 /// <summary>
 /// The game in play: the player's save (GamePlay.data, read from and written to save.json under
-/// persistentDataPath), the current zone, map and stage, the teams and the arena rival.
+/// persistentDataPath, with the game tables cached there), the current zone, map and stage, the
+/// teams and the arena rival.
 /// </summary>
 public class GamePlay
 {
@@ -50,6 +51,7 @@ public class GamePlay
 				if (File.Exists(SavePath))
 					js = JsonMapper.ToObject(File.ReadAllText(SavePath));
 				s_data.UpdateGameSave(js, false);
+				HeroDataBase.get().InitOffLineStaticData();
 			}
 			return s_data;
 		}
