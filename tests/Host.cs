@@ -1,0 +1,75 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+
+/// <summary>
+/// Runs the start (host) as the README does, on a fresh data folder, with the game server
+/// stand-in answering from the replies a test writes.
+/// </summary>
+public sealed class Host : IDisposable
+{
+	public readonly string Dir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+	public readonly StringWriter ServerLog = new StringWriter();
+	readonly HttpListener m_server;
+	readonly int m_nPort = FreePort();
+
+	public Host()
+	{
+		Directory.CreateDirectory(Path.Combine(Dir, "replies"));
+		m_server = GameServer.Start(Path.Combine(Dir, "replies"), m_nPort, ServerLog);
+	}
+
+	public static int FreePort()
+	{
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int n = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return n;
+	}
+
+	public void Reply(string strRequest, string strJson)
+	{
+		File.WriteAllText(Path.Combine(Dir, "replies", strRequest + ".json"), strJson);
+	}
+
+	public string UserFile(string strName)
+	{
+		return File.ReadAllText(Path.Combine(Dir, "user", strName));
+	}
+
+	/// <summary>
+	/// Runs the scene with the commands, one a line, and returns what it printed; it fails on a
+	/// crash.
+	/// </summary>
+	public string Run(string strScene, string strCommands, string strChatHost = null)
+	{
+		ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "host.dll") + "\" " + strScene)
+		{
+			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+			WorkingDirectory = Dir,
+		};
+		psi.Environment["GAME_DATA_PATH"] = Path.Combine(Dir, "user");
+		psi.Environment["GAME_SERVER"] = "http://127.0.0.1:" + m_nPort + "/";
+		psi.Environment["CHAT_HOST"] = strChatHost ?? "http://127.0.0.1:" + FreePort() + "/";
+		using (Process p = Process.Start(psi))
+		{
+			p.StandardInput.Write(strCommands.Replace("\r", string.Empty) + "\nquit\n");
+			p.StandardInput.Close();
+			string strErr = p.StandardError.ReadToEndAsync().Result;
+			string strOut = p.StandardOutput.ReadToEnd();
+			p.WaitForExit();
+			if (p.ExitCode != 0)
+				throw new Exception("host exited " + p.ExitCode + "\n" + strOut + strErr);
+			return strOut;
+		}
+	}
+
+	public void Dispose()
+	{
+		m_server.Stop();
+		try { Directory.Delete(Dir, true); } catch (IOException) { }
+	}
+}
