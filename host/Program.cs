@@ -9,7 +9,8 @@
 //   show <path>           prints the object and those under it, each with its texts, and
 //                         (hidden) for one that is not active
 //   quit
-// Every command but frames, show and quit is followed by one frame. The first run seeds
+// Every command but frames, show and quit is followed by one frame. Each frame waits for the web
+// requests sent in it to be answered, as the network would between frames. The first run seeds
 // persistentDataPath with the cached game tables and the save from Data/, as the game's download
 // would.
 using System;
@@ -89,7 +90,8 @@ static class Program
 		for (int i = 0; i < n && !Application.s_bQuit; i++)
 		{
 			Loop.Frame();
-			Thread.Sleep(1);
+			for (int nWait = 0; UnityEngine.Networking.UnityWebRequest.Pending > 0 && nWait < 15000; nWait++)
+				Thread.Sleep(1);
 		}
 	}
 

@@ -79,13 +79,13 @@ public class GamePlay
 			m_jsSave.SetJsonType(JsonType.Object);
 		}
 		if (jsDat != null && jsDat.IsObject)
-			foreach (KeyValuePair<string, JsonData> kv in (IDictionary<string, JsonData>)jsDat)
-				m_jsSave[kv.Key] = kv.Value;
+			foreach (string strKey in new List<string>(jsDat.Keys))
+				m_jsSave[strKey] = jsDat[strKey];
 		Player = new PlayerData(m_jsSave);
 		m_dicTeam.Clear();
 		if (GameUtil.JsonDataContainsKey(m_jsSave, "team"))
-			foreach (KeyValuePair<string, JsonData> kv in (IDictionary<string, JsonData>)m_jsSave["team"])
-				m_dicTeam[int.Parse(kv.Key)] = new TeamSlot(kv.Value);
+			foreach (string strKey in m_jsSave["team"].Keys)
+				m_dicTeam[int.Parse(strKey)] = new TeamSlot(m_jsSave["team"][strKey]);
 		if (bSave)
 			File.WriteAllText(SavePath, m_jsSave.ToJson());
 	}

@@ -54,7 +54,7 @@ public class GameUtil
 	{
 		if (js == null || !js.IsObject)
 			return false;
-		return ((IDictionary<string, JsonData>)js).ContainsKey(strKey);
+		return ((System.Collections.IDictionary)js).Contains(strKey);
 	}
 
 	/// <summary>

@@ -237,9 +237,13 @@ namespace UnityEngine.Networking
 		UnityWebRequest(string url, System.Collections.Generic.Dictionary<string, string> form) { m_strUrl = url; m_form = form; }
 		public static UnityWebRequest Post(string url, WWWForm form) { return new UnityWebRequest(url, form.m_fields); }
 		public static UnityWebRequest Get(string url) { return new UnityWebRequest(url, null); }
+		static int s_nPending;
+		/// <summary>Requests sent and not yet answered; the host waits for them between frames.</summary>
+		public static int Pending { get { return s_nPending; } }
 		public AsyncOperation SendWebRequest()
 		{
 			WebOperation op = new WebOperation(this);
+			System.Threading.Interlocked.Increment(ref s_nPending);
 			m_task = System.Threading.Tasks.Task.Run(async () =>
 			{
 				try
@@ -251,6 +255,7 @@ namespace UnityEngine.Networking
 					if (!r.IsSuccessStatusCode) error = "HTTP " + responseCode;
 				}
 				catch (Exception e) { error = e.Message; }
+				finally { System.Threading.Interlocked.Decrement(ref s_nPending); }
 			});
 			return op;
 		}
