@@ -13,50 +13,29 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using System.Threading.Tasks;
 
 public static class ChatServer
 {
 	public static int Main(string[] args)
 	{
-		Start(args[0], args.Length > 1 ? int.Parse(args[1]) : 8643, Console.Out);
-		Console.WriteLine("chat server stand-in on port " + (args.Length > 1 ? args[1] : "8643"));
-		Task.Delay(-1).Wait();
-		return 0;
+		return Listener.Main("chat server", args, 8643, Start);
 	}
 
 	public static HttpListener Start(string strDataDir, int nPort, TextWriter log)
 	{
 		JsonArray rooms = JsonNode.Parse(File.ReadAllText(Path.Combine(strDataDir, "rooms.json"))).AsArray();
 		List<JsonNode> messages = JsonNode.Parse(File.ReadAllText(Path.Combine(strDataDir, "messages.json"))).AsArray().Select(m => m.DeepClone()).ToList();
-		HttpListener listener = new HttpListener();
-		listener.Prefixes.Add("http://127.0.0.1:" + nPort + "/");
-		listener.Start();
-		Task.Run(async () => {
-			while (listener.IsListening)
-			{
-				HttpListenerContext ctx;
-				try { ctx = await listener.GetContextAsync(); }
-				catch (Exception) { return; }
-				string strAction = ctx.Request.Url.AbsolutePath.Trim('/');
-				Dictionary<string, string> form = new StreamReader(ctx.Request.InputStream).ReadToEnd().Split('&', StringSplitOptions.RemoveEmptyEntries)
-					.Select(kv => kv.Split('=', 2)).ToDictionary(kv => WebUtility.UrlDecode(kv[0]), kv => kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : string.Empty);
-				JsonNode reply;
-				lock (messages)
-					reply = Answer(strAction, form, rooms, messages);
-				if (strAction != "hear")
-					lock (log)
-						log.WriteLine("chat " + strAction + " " + string.Join("&", form.Select(kv => kv.Key + "=" + kv.Value)));
-				byte[] bytes = Encoding.UTF8.GetBytes(reply == null ? "{}" : reply.ToJsonString());
-				ctx.Response.StatusCode = reply == null ? 404 : 200;
-				ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-				ctx.Response.Close();
-			}
+		return Listener.Start(nPort, (strAction, form) => {
+			JsonNode reply;
+			lock (messages)
+				reply = Answer(strAction, form, rooms, messages);
+			if (strAction != "hear")
+				lock (log)
+					log.WriteLine("chat " + strAction + " " + string.Join("&", form.Select(kv => kv.Key + "=" + kv.Value)));
+			return reply == null ? (404, "{}") : (200, reply.ToJsonString());
 		});
-		return listener;
 	}
 
 	static int Int(Dictionary<string, string> form, string strKey)
