@@ -14,6 +14,7 @@
 // persistentDataPath with the cached game tables and the save from Data/, as the game's download
 // would.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -33,6 +34,7 @@ static class Program
 			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t))
 				new GameObject(scene.name).AddComponent(t);
 		};
+		Animator.played += (anim, strState) => { if (strState == "dialogOut") s_listEndDialog.Add(anim.gameObject); };
 		SceneManager.LoadScene(args.Length > 0 ? args[0] : "SceneSplash");
 		Frames(1);
 		for (string line; !Application.s_bQuit && (line = Console.ReadLine()) != null; )
@@ -85,11 +87,33 @@ static class Program
 		}
 	}
 
+	static readonly HashSet<MonoBehaviour> s_setSeen = new HashSet<MonoBehaviour>();
+	static List<MonoBehaviour> s_listOpening = new List<MonoBehaviour>();
+	static readonly List<GameObject> s_listEndDialog = new List<GameObject>();
+
+	/// <summary>
+	/// The animation events of the dialogs' clips, which the prefabs would hold: the opening clip
+	/// ends with dlgReady, the frame after the dialog's Start, and "dialogOut" ends with EndDialog.
+	/// </summary>
+	static void AnimationEvents()
+	{
+		foreach (GameObject go in s_listEndDialog.ToArray())
+			if (go != null)
+				go.SendMessage("EndDialog", null, SendMessageOptions.DontRequireReceiver);
+		s_listEndDialog.Clear();
+		foreach (MonoBehaviour mb in s_listOpening)
+			if (mb != null)
+				mb.SendMessage("dlgReady", null, SendMessageOptions.DontRequireReceiver);
+		s_listOpening = Loop.RootObjects.SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>())
+			.Where(mb => s_setSeen.Add(mb) && mb.GetType().GetMethod("dlgReady") != null).ToList();
+	}
+
 	static void Frames(int n)
 	{
 		for (int i = 0; i < n && !Application.s_bQuit; i++)
 		{
 			Loop.Frame();
+			AnimationEvents();
 			for (int nWait = 0; UnityEngine.Networking.UnityWebRequest.Pending > 0 && nWait < 15000; nWait++)
 				Thread.Sleep(1);
 		}

@@ -1,9 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// One row of a GameListView; ItemId is its zero-based data index.
+/// One row of a GameListView; ItemId is its zero-based data index, the same for every list item
+/// component on the row.
 /// </summary>
 public class GameListItem : MonoBehaviour
 {
-	public int ItemId = -1;
+	int m_nItemId = -1;
+
+	public int ItemId
+	{
+		get { return GetComponents<GameListItem>()[0].m_nItemId; }
+		set { foreach (GameListItem it in GetComponents<GameListItem>()) it.m_nItemId = value; }
+	}
 }

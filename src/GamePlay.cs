@@ -52,9 +52,23 @@ public class GamePlay
 					js = JsonMapper.ToObject(File.ReadAllText(SavePath));
 				s_data.UpdateGameSave(js, false);
 				HeroDataBase.get().InitOffLineStaticData();
+				HeroDataBase.get().InitStaticArcaneData(CachedTable("Arcane.json"));
+				HeroDataBase.get().InitStaticItemSetData(CachedTable("ItemSet.json"));
 			}
 			return s_data;
 		}
+	}
+
+	/// <summary>
+	/// A list table cached under persistentDataPath beside the other tables; empty when absent.
+	/// </summary>
+	static JsonData CachedTable(string strFile)
+	{
+		string strPath = Path.Combine(Application.persistentDataPath, strFile);
+		JsonData js = File.Exists(strPath) ? JsonMapper.ToObject(File.ReadAllText(strPath)) : new JsonData();
+		if (!js.IsArray)
+			js.SetJsonType(JsonType.Array);
+		return js;
 	}
 
 	/// <summary>

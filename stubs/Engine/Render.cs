@@ -131,7 +131,9 @@ namespace UnityEngine
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { normalizedTime = (Time.time - m_fStart) * speed, length = 1, m_strName = m_strState }; }
 		public void Play(string state) { Play(state, 0, 0f); }
 		public void Play(string state, int layer) { Play(state, layer, 0f); }
-		public void Play(string state, int layer, float t) { m_strState = state; m_fStart = Time.time - t; }
+		public void Play(string state, int layer, float t) { m_strState = state; m_fStart = Time.time - t; played?.Invoke(this, state); }
+		/// <summary>A state played; the host fires the animation events its clip would hold.</summary>
+		public static event Action<Animator, string> played;
 		public void SetTrigger(string n) { m_params[n] = true; }
 		public void ResetTrigger(string n) { m_params.Remove(n); }
 		public void SetBool(string n, bool v) { m_params[n] = v; }
