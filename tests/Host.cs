@@ -6,7 +6,7 @@ using System.Net.Sockets;
 
 /// <summary>
 /// Runs the start (host) as the README does, on a fresh data folder, with the game server
-/// stand-in answering from the replies a test writes.
+/// stand-in answering from the shipped replies (stubs/GameServer/replies) and those a test writes.
 /// </summary>
 public sealed class Host : IDisposable
 {
@@ -18,6 +18,9 @@ public sealed class Host : IDisposable
 	public Host()
 	{
 		Directory.CreateDirectory(Path.Combine(Dir, "replies"));
+		string strShipped = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/GameServer/replies"));
+		foreach (string f in Directory.GetFiles(strShipped))
+			File.Copy(f, Path.Combine(Dir, "replies", Path.GetFileName(f)));
 		m_server = GameServer.Start(Path.Combine(Dir, "replies"), m_nPort, ServerLog);
 	}
 
@@ -67,6 +70,9 @@ public sealed class Host : IDisposable
 		}
 	}
 
+	/// <summary>
+	/// Stops the game server, so requests from then on are not answered.
+	/// </summary>
 	public void Dispose()
 	{
 		m_server.Stop();

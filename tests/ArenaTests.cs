@@ -1,0 +1,60 @@
+using Xunit;
+
+/// <summary>
+/// The arena scene from the start, with the game server stand-in's replies.
+/// </summary>
+public class ArenaTests
+{
+	const string Box = "ArenaMatchingBox(Clone)";
+	const string Row = Box + "/list/ArenaMatchingBar(Clone)";
+
+	[Fact]
+	public void HubShowsTheRankAndItsButtonsOpenBoxesAndGoBack()
+	{
+		using (Host h = new Host())
+		{
+			string strOut = h.Run("SceneArena", "frames 5\nshow rank_name_1\nshow player_rank_info\nshow arena_bonus\nshow RankShowDLG_rankUP(Clone)\n"
+				+ "click Button/bt_reward\nframes 2\nshow SceneArena/PlayerConsole/bt_chat\nshow ArenaRewardBox(Clone)\nclick Button/bt_arena_back\nframes 2");
+			Assert.Contains("rank_name_1: Vex", strOut);
+			Assert.Contains("player_rank_info/text_rank: 4", strOut);
+			Assert.Contains("arena_bonus/text_num: 35", strOut);
+			Assert.Contains("RankShowDLG_rankUP(Clone)", strOut);
+			Assert.Contains("SceneArena/PlayerConsole/bt_chat (hidden)", strOut);
+			Assert.Matches("ArenaRewardBox\\(Clone\\)\r?\n", strOut);
+			Assert.DoesNotContain("scene: ScenePrepareS", strOut);
+
+			strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_arena_back\nframes 2");
+			Assert.Contains("scene: ScenePrepareS", strOut);
+		}
+	}
+
+	[Fact]
+	public void MatchingListsRivalsAndHistoryAndAFightLoadsTheBattle()
+	{
+		using (Host h = new Host())
+		{
+			string strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 3\nshow " + Box + "\nclick " + Row + "/bt_fight\nframes 3");
+			Assert.Contains("player_info/text_name: Rook", strOut);
+			Assert.Contains("player_info/text_name: Mira", strOut);
+			Assert.Contains("arena_point/text: + 25", strOut);
+			Assert.Contains("ArenaBattle token=tok-local-2&rival_id=p21", h.ServerLog.ToString());
+			Assert.Contains("scene: SceneBattle", strOut);
+		}
+	}
+
+	[Fact]
+	public void FightFailingOrUnansweredStaysInTheArena()
+	{
+		using (Host h = new Host())
+		{
+			h.Reply("ArenaBattle", "{\"status\":\"0\",\"data\":{}}");
+			string strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 3\nclick " + Row + "/bt_fight\nframes 3");
+			Assert.DoesNotContain("scene: SceneBattle", strOut);
+
+			h.Reply("ArenaBattle", "{\"status\":\"1\",\"data\":{\"game_error\":\"arn_en_not_enough\"}}");
+			strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 3\nclick " + Row + "/bt_fight\nframes 3\nshow messageBoxCancel(Clone)");
+			Assert.Contains("arena_en_not_enough_header", strOut);
+			Assert.DoesNotContain("scene: SceneBattle", strOut);
+		}
+	}
+}
