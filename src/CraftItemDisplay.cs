@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows an item (or hero) the player got, with its count, over the scene until tapped.
+/// Shows what the player got, over the scene until tapped: an item or a hero by its id, anything
+/// else by its name, with its count (or, with no count, the amount given as the id).
 /// </summary>
 public class CraftItemDisplay : MonoBehaviour
 {
@@ -14,9 +15,13 @@ public class CraftItemDisplay : MonoBehaviour
 		m_strName = strName;
 		m_strId = strId;
 		m_nCount = nCount;
-		GameItemData gI = HeroDataBase.Item(strId);
-		transform.Find("text_name").GetComponent<TypogenicText>().Text = gI != null ? gI.Title : GameUtil.TEXT(strName);
-		transform.Find("text_num").GetComponent<TypogenicText>().Text = "X " + nCount;
+		string strTitle = GameUtil.TEXT(strName);
+		if (strName == "item" && HeroDataBase.Item(strId) != null)
+			strTitle = HeroDataBase.Item(strId).Title;
+		else if (strName == "hero" && HeroDataBase.CharData("he" + strId) != null)
+			strTitle = HeroDataBase.CharData("he" + strId).Title;
+		transform.Find("text_name").GetComponent<TypogenicText>().Text = strTitle;
+		transform.Find("text_num").GetComponent<TypogenicText>().Text = "X " + (nCount == 0 && strId != string.Empty ? strId : nCount.ToString());
 		GetComponent<HudInput>().SetMouseUpCallback(go => Destroy(gameObject));
 	}
 
