@@ -135,23 +135,21 @@ public class GameUtil
 	}
 
 	/// <summary>
-	/// Tints a button (its sprites and texts) to show it selected or not; bEnable also sets
-	/// whether it takes clicks.
+	/// Tints a button to show it selected or not: its sprites, and its texts unless bWithText is
+	/// off. Whether it takes clicks is left as it is.
 	/// </summary>
-	public static void UpdateBtnSelected(GameObject go, Color cl, bool bEnable = true)
+	public static void UpdateBtnSelected(GameObject go, Color cl, bool bWithText = true)
 	{
 		foreach (SpriteRenderer sr in go.GetComponentsInChildren<SpriteRenderer>(true))
 			sr.color = cl;
-		foreach (TypogenicText tt in go.GetComponentsInChildren<TypogenicText>(true))
-			tt.ColorTopLeft = tt.ColorTopRight = tt.ColorBottomLeft = tt.ColorBottomRight = cl;
-		HudInput hi = go.GetComponents<HudInput>().Length > 0 ? go.GetComponent<HudInput>() : null;
-		if (hi != null && bEnable)
-			hi.m_bEnable = cl == colorEnable || cl == Color.white;
+		if (bWithText)
+			foreach (TypogenicText tt in go.GetComponentsInChildren<TypogenicText>(true))
+				tt.ColorTopLeft = tt.ColorTopRight = tt.ColorBottomLeft = tt.ColorBottomRight = cl;
 	}
 
-	public static void UpdateBtnSelected(HudInput hi, Color cl, bool bEnable = true)
+	public static void UpdateBtnSelected(HudInput hi, Color cl, bool bWithText = true)
 	{
-		UpdateBtnSelected(hi.gameObject, cl, bEnable);
+		UpdateBtnSelected(hi.gameObject, cl, bWithText);
 	}
 
 	/// <summary>

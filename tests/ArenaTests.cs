@@ -57,4 +57,60 @@ public class ArenaTests
 			Assert.DoesNotContain("scene: SceneBattle", strOut);
 		}
 	}
+
+	[Fact]
+	public void LeaderboardShowsEachPeriodAndGroupWithTheViewersPanel()
+	{
+		using (Host h = new Host())
+		{
+			string strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_rank\nframes 4\nshow ArenaRankBox(Clone)\n"
+				+ "click ArenaRankBox(Clone)/DLG/bt_guild\nframes 4\nclick ArenaRankBox(Clone)/DLG/bt_championship\nframes 4\nshow ArenaRankBox(Clone)");
+			Assert.Contains("ArenaRankBarWeek(Clone)/player_info/text_name: Rook", strOut);
+			Assert.Contains("ArenaRankBox(Clone)/DLG/player_info/text_rank: 4", strOut);
+			Assert.Contains("GuildArenaRank token", h.ServerLog.ToString());
+			Assert.Contains("text_name: Iron Fist", strOut);
+			Assert.Contains("text_scorepoint: 25000", strOut);
+		}
+	}
+
+	[Fact]
+	public void RewardsShowTheTiersOfEachGroupAndTheCountdown()
+	{
+		using (Host h = new Host())
+		{
+			string strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_reward\nframes 4\nshow ArenaRewardBox(Clone)\n"
+				+ "click ArenaRewardBox(Clone)/DLG/bt_guild\nframes 4\nshow ArenaRewardBox(Clone)/list");
+			Assert.Contains("DLG/text_time: ", strOut);
+			Assert.Contains("days left", strOut);
+			Assert.Contains("text_scorepoint: 11 - 100", strOut);
+			Assert.Contains("ArenaGuildRewardBar(Clone)/text_scorepoint: 2 - 5", strOut);
+		}
+	}
+
+	[Fact]
+	public void ShopListsArenaItemsAndBuysThroughTheDialog()
+	{
+		using (Host h = new Host())
+		{
+			string strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_shop\nframes 4\nshow ArenaShopBox(Clone)/list\n"
+				+ "click ArenaShopBox(Clone)/list/item_box(Clone)/bt_buy\nframes 2\nshow dialogBuy(Clone)\nclick dialogBuy(Clone)/bt_buy\nframes 3\nshow dialogBuy(Clone)");
+			Assert.Contains("item_box(Clone)/text_name: Arena Helm", strOut);
+			Assert.Contains("item_box(Clone)/text_name: Arena Ring", strOut);
+			Assert.DoesNotContain("Iron Sword", strOut);
+			Assert.Contains("dialogBuy(Clone)/text_price: 300", strOut);
+			Assert.Contains("BuyItem token=tok-local-2&item_id=7", h.ServerLog.ToString());
+			Assert.Contains("\"itid\":\"7\"", h.UserFile("save.json"));
+		}
+	}
+
+	[Fact]
+	public void BonusClaimShowsTheGrantedAmount()
+	{
+		using (Host h = new Host())
+		{
+			string strOut = h.Run("SceneArena", "frames 5\nclick arena_bonus/bt_claim\nframes 3\nshow itemDisplayEffect(Clone)\nshow arena_bonus/text_num");
+			Assert.Contains("itemDisplayEffect(Clone)/text_num: X 35", strOut);
+			Assert.Contains("arena_bonus/text_num: 0", strOut);
+		}
+	}
 }
