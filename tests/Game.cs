@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// The game's code run in this process, on the engine stand-in, with a fresh persistentDataPath
+/// seeded from src/Data as the start does; the tests using it run one at a time.
+/// </summary>
+[CollectionDefinition("Game", DisableParallelization = true)]
+public class Game
+{
+	public static void Start()
+	{
+		string strDir = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+		Application.persistentDataPath = strDir;
+		foreach (string f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Data")))
+			File.Copy(f, Path.Combine(strDir, Path.GetFileName(f)));
+		PlayerPrefs.Reload();
+		GamePlay.ResetData();
+		SceneManager.LoadScene("SceneTest");
+	}
+
+	public static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++)
+			Loop.Frame();
+	}
+}
