@@ -14,7 +14,7 @@ public class ArenaTests
 		using (Host h = new Host())
 		{
 			string strOut = h.Run("SceneArena", "frames 5\nshow rank_name_1\nshow player_rank_info\nshow arena_bonus\nshow RankShowDLG_rankUP(Clone)\n"
-				+ "click Button/bt_reward\nframes 2\nshow SceneArena/PlayerConsole/bt_chat\nshow ArenaRewardBox(Clone)\nclick Button/bt_arena_back\nframes 2");
+				+ "click Button/bt_reward\nframes 8\nshow SceneArena/PlayerConsole/bt_chat\nshow ArenaRewardBox(Clone)\nclick Button/bt_arena_back\nframes 8");
 			Assert.Contains("rank_name_1: Vex", strOut);
 			Assert.Contains("player_rank_info/text_rank: 4", strOut);
 			Assert.Contains("arena_bonus/text_num: 35", strOut);
@@ -23,8 +23,19 @@ public class ArenaTests
 			Assert.Matches("ArenaRewardBox\\(Clone\\)\r?\n", strOut);
 			Assert.DoesNotContain("scene: ScenePrepareS", strOut);
 
-			strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_arena_back\nframes 2");
+			strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_team\nframes 8\nshow UI/CharacterListPageArena/slot_1\nclick Button/bt_arena_back\nframes 8");
+			Assert.Contains("slot_1/text_name: Aren", strOut);
+			Assert.DoesNotContain("scene: ScenePrepareS", strOut);
+
+			strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_arena_back\nframes 8");
 			Assert.Contains("scene: ScenePrepareS", strOut);
+
+			h.Reply("ArenaRank", System.IO.File.ReadAllText(System.IO.Path.Combine(h.Dir, "replies", "ArenaRank.json")).Replace("\"up\"", "\"down\""));
+			Assert.Contains("RankShowDLG_rankDOWN(Clone)", h.Run("SceneArena", "frames 5\nshow RankShowDLG_rankDOWN(Clone)"));
+
+			h.NoReply("ArenaRank");
+			strOut = h.Run("SceneArena", "frames 5\nshow messageBox(Clone)");
+			Assert.Contains("access to serv. fail", strOut);
 		}
 	}
 
@@ -33,12 +44,18 @@ public class ArenaTests
 	{
 		using (Host h = new Host())
 		{
-			string strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 3\nshow " + Box + "\nclick " + Row + "/bt_fight\nframes 3");
+			string strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 8\nshow " + Box + "\nclick " + Row + "/bt_fight\nframes 8");
 			Assert.Contains("player_info/text_name: Rook", strOut);
 			Assert.Contains("player_info/text_name: Mira", strOut);
 			Assert.Contains("arena_point/text: + 25", strOut);
 			Assert.Contains("ArenaBattle token=tok-local-2&rival_id=p21", h.ServerLog.ToString());
 			Assert.Contains("scene: SceneBattle", strOut);
+
+			strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 8\nclick " + Box + "/DLG/bt_history\nframes 8\nshow " + Box + "/list\n"
+				+ "click " + Box + "/DLG/bt_message\nframes 8\nshow TauntMessageSelectorBox(Clone)");
+			Assert.Contains("text_status: arena_history_defence_fail", strOut);
+			Assert.Contains("bubble/text_taunt: Too easy.", strOut);
+			Assert.Contains("TauntMessageSelectorBox(Clone)", strOut);
 		}
 	}
 
@@ -48,11 +65,11 @@ public class ArenaTests
 		using (Host h = new Host())
 		{
 			h.Reply("ArenaBattle", "{\"status\":\"0\",\"data\":{}}");
-			string strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 3\nclick " + Row + "/bt_fight\nframes 3");
+			string strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 8\nclick " + Row + "/bt_fight\nframes 8");
 			Assert.DoesNotContain("scene: SceneBattle", strOut);
 
 			h.Reply("ArenaBattle", "{\"status\":\"1\",\"data\":{\"game_error\":\"arn_en_not_enough\"}}");
-			strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 3\nclick " + Row + "/bt_fight\nframes 3\nshow messageBoxCancel(Clone)");
+			strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 8\nclick " + Row + "/bt_fight\nframes 8\nshow messageBoxCancel(Clone)");
 			Assert.Contains("arena_en_not_enough_header", strOut);
 			Assert.DoesNotContain("scene: SceneBattle", strOut);
 		}
@@ -63,8 +80,8 @@ public class ArenaTests
 	{
 		using (Host h = new Host())
 		{
-			string strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_rank\nframes 4\nshow ArenaRankBox(Clone)\n"
-				+ "click ArenaRankBox(Clone)/DLG/bt_guild\nframes 4\nclick ArenaRankBox(Clone)/DLG/bt_championship\nframes 4\nshow ArenaRankBox(Clone)");
+			string strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_rank\nframes 8\nshow ArenaRankBox(Clone)\n"
+				+ "click ArenaRankBox(Clone)/DLG/bt_guild\nframes 8\nclick ArenaRankBox(Clone)/DLG/bt_championship\nframes 8\nshow ArenaRankBox(Clone)");
 			Assert.Contains("ArenaRankBarWeek(Clone)/player_info/text_name: Rook", strOut);
 			Assert.Contains("ArenaRankBox(Clone)/DLG/player_info/text_rank: 4", strOut);
 			Assert.Contains("GuildArenaRank token", h.ServerLog.ToString());
@@ -78,8 +95,8 @@ public class ArenaTests
 	{
 		using (Host h = new Host())
 		{
-			string strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_reward\nframes 4\nshow ArenaRewardBox(Clone)\n"
-				+ "click ArenaRewardBox(Clone)/DLG/bt_guild\nframes 4\nshow ArenaRewardBox(Clone)/list");
+			string strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_reward\nframes 8\nshow ArenaRewardBox(Clone)\n"
+				+ "click ArenaRewardBox(Clone)/DLG/bt_guild\nframes 8\nshow ArenaRewardBox(Clone)/list");
 			Assert.Contains("DLG/text_time: ", strOut);
 			Assert.Contains("days left", strOut);
 			Assert.Contains("text_scorepoint: 11 - 100", strOut);
@@ -92,8 +109,8 @@ public class ArenaTests
 	{
 		using (Host h = new Host())
 		{
-			string strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_shop\nframes 4\nshow ArenaShopBox(Clone)/list\n"
-				+ "click ArenaShopBox(Clone)/list/item_box(Clone)/bt_buy\nframes 2\nshow dialogBuy(Clone)\nclick dialogBuy(Clone)/bt_buy\nframes 3\nshow dialogBuy(Clone)");
+			string strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_shop\nframes 8\nshow ArenaShopBox(Clone)/list\n"
+				+ "click ArenaShopBox(Clone)/list/item_box(Clone)/bt_buy\nframes 8\nshow dialogBuy(Clone)\nclick dialogBuy(Clone)/bt_buy\nframes 8\nshow dialogBuy(Clone)");
 			Assert.Contains("item_box(Clone)/text_name: Arena Helm", strOut);
 			Assert.Contains("item_box(Clone)/text_name: Arena Ring", strOut);
 			Assert.DoesNotContain("Iron Sword", strOut);
@@ -108,7 +125,7 @@ public class ArenaTests
 	{
 		using (Host h = new Host())
 		{
-			string strOut = h.Run("SceneArena", "frames 5\nclick arena_bonus/bt_claim\nframes 3\nshow itemDisplayEffect(Clone)\nshow arena_bonus/text_num");
+			string strOut = h.Run("SceneArena", "frames 5\nclick arena_bonus/bt_claim\nframes 8\nshow itemDisplayEffect(Clone)\nshow arena_bonus/text_num");
 			Assert.Contains("itemDisplayEffect(Clone)/text_num: X 35", strOut);
 			Assert.Contains("arena_bonus/text_num: 0", strOut);
 		}

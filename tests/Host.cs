@@ -38,6 +38,14 @@ public sealed class Host : IDisposable
 		File.WriteAllText(Path.Combine(Dir, "replies", strRequest + ".json"), strJson);
 	}
 
+	/// <summary>
+	/// Takes a request's reply away, so the server answers it with an error.
+	/// </summary>
+	public void NoReply(string strRequest)
+	{
+		File.Delete(Path.Combine(Dir, "replies", strRequest + ".json"));
+	}
+
 	public string UserFile(string strName)
 	{
 		return File.ReadAllText(Path.Combine(Dir, "user", strName));
