@@ -257,8 +257,9 @@ namespace UnityEngine.Networking
 					if (!r.IsSuccessStatusCode) error = "HTTP " + responseCode;
 				}
 				catch (Exception e) { error = e.Message; }
-				finally { System.Threading.Interlocked.Decrement(ref s_nPending); }
 			});
+			// Counted down once the task shows as done, so a frame after the wait sees isDone.
+			m_task.ContinueWith(t => System.Threading.Interlocked.Decrement(ref s_nPending), System.Threading.Tasks.TaskContinuationOptions.ExecuteSynchronously);
 			return op;
 		}
 		public void Dispose() { }
