@@ -34,6 +34,10 @@ static class Program
 			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t))
 				new GameObject(scene.name).AddComponent(t);
 		};
+		// The one prefab fact that the code counts instead of looking up: the guild upgrade dialog's
+		// bottom bar holds its three tab buttons.
+		foreach (string strTab in new[] { "bt_buff", "bt_material", "bt_upkeep" })
+			((GameObject)Resources.Load("UI/guild/dialog_guild_upgrade")).transform.Find("DLG/bottom_bar/" + strTab);
 		Animator.played += (anim, strState) => { if (strState == "dialogOut") s_listEndDialog.Add(anim.gameObject); };
 		SceneManager.LoadScene(args.Length > 0 ? args[0] : "SceneSplash");
 		Frames(1);

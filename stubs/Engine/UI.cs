@@ -117,7 +117,9 @@ namespace UnityEngine.UI
 		public class OnChangeEvent : UnityEvent<string> { }
 		string m_strText = string.Empty;
 		public string text { get { return m_strText; } set { m_strText = value ?? string.Empty; onValueChanged.Invoke(m_strText); } }
-		public Graphic placeholder { get; set; }
+		Graphic m_placeholder;
+		/// <summary>The scene's "Placeholder" child, made blank when no other is set.</summary>
+		public Graphic placeholder { get { return m_placeholder ?? (m_placeholder = transform.Find("Placeholder").GetComponent<Text>()); } set { m_placeholder = value; } }
 		public Text textComponent { get; set; }
 		public int characterLimit { get; set; }
 		public bool isFocused { get; set; }
