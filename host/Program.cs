@@ -1,7 +1,8 @@
 // The start: does the engine's part for the game's scripts and no more. It loads the scene named
 // on the command line by making that scene's script object, runs frames, makes the script object
 // of each scene the game loads next, and reads commands from stdin, one a line:
-//   click [path]          mouse down and up on the object (HudInput, Button, IPointerClickHandler)
+//   click [path]          a tap on the object: mouse down, a frame, mouse up (HudInput, Button,
+//                         IPointerClickHandler)
 //   key <KeyCode>         a key press
 //   set <path> <value>    an InputField's text, or a Toggle on/off (true/false)
 //   send <path> <method> [arg]   a message to the object's scripts, as a scene's button does
@@ -34,10 +35,11 @@ static class Program
 			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t))
 				new GameObject(scene.name).AddComponent(t);
 		};
-		// The one prefab fact that the code counts instead of looking up: the guild upgrade dialog's
-		// bottom bar holds its three tab buttons.
+		// The prefab facts that the code relies on without looking them up: the guild upgrade
+		// dialog's bottom bar holds its three tab buttons, and an underworld row its row script.
 		foreach (string strTab in new[] { "bt_buff", "bt_material", "bt_upkeep" })
 			((GameObject)Resources.Load("UI/guild/dialog_guild_upgrade")).transform.Find("DLG/bottom_bar/" + strTab);
+		((GameObject)Resources.Load("UI/underworld/UnderWorldBar")).AddComponent<UnderWorldListItem>();
 		Animator.played += (anim, strState) => { if (strState == "dialogOut") s_listEndDialog.Add(anim.gameObject); };
 		SceneManager.LoadScene(args.Length > 0 ? args[0] : "SceneSplash");
 		Frames(1);
@@ -49,7 +51,7 @@ static class Program
 			{
 				case "quit": return 0;
 				case "frames": Frames(int.Parse(w[1])); continue;
-				case "show": Show(Lookup(w[1]).transform, w[1]); continue;
+				case "show": Show(Lookup(string.Join(" ", w.Skip(1))).transform, string.Join(" ", w.Skip(1))); continue;
 				case "click": Click(w.Length > 1 ? Lookup(string.Join(" ", w.Skip(1))) : null); break;
 				case "key": Input.PressKey(Enum.Parse<KeyCode>(w[1], true)); break;
 				case "set": Set(Lookup(w[1]), w.Length > 2 ? string.Join(" ", w.Skip(2)) : string.Empty); break;
@@ -125,9 +127,12 @@ static class Program
 
 	static void Click(GameObject go)
 	{
-		Input.Click(0);
+		Input.Press(0);
+		if (go != null)
+			go.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+		Frames(1);
+		Input.Release(0);
 		if (go == null) return;
-		go.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
 		foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>())
 			h.OnPointerClick(new PointerEventData(null));

@@ -74,7 +74,9 @@ namespace UnityEngine
 		public static bool multiTouchEnabled { get; set; }
 
 		public static void PressKey(KeyCode k) { s_keysDown.Add(k); s_keysUp.Add(k); }
-		public static void Click(int button) { s_mouseDown[button] = true; s_mouseUp[button] = true; }
+		/// <summary>A press held until Release, a frame or more later, as a tap is.</summary>
+		public static void Press(int button) { s_mouseDown[button] = true; s_mouseHeld[button] = true; }
+		public static void Release(int button) { s_mouseUp[button] = true; s_mouseHeld[button] = false; }
 		public static bool GetKeyUp(KeyCode k) { return s_keysUp.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return s_keysDown.Contains(k); }
 		public static bool GetKey(KeyCode k) { return s_keysHeld.Contains(k); }
