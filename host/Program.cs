@@ -47,12 +47,13 @@ static class Program
 		{
 			string[] w = line.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0 || w[0].StartsWith("#")) continue;
+			string strPath = string.Join(" ", w.Skip(1));
 			switch (w[0])
 			{
 				case "quit": return 0;
 				case "frames": Frames(int.Parse(w[1])); continue;
-				case "show": Show(Lookup(string.Join(" ", w.Skip(1))).transform, string.Join(" ", w.Skip(1))); continue;
-				case "click": Click(w.Length > 1 ? Lookup(string.Join(" ", w.Skip(1))) : null); break;
+				case "show": Show(Lookup(strPath).transform, strPath); continue;
+				case "click": Click(w.Length > 1 ? Lookup(strPath) : null); break;
 				case "key": Input.PressKey(Enum.Parse<KeyCode>(w[1], true)); break;
 				case "set": Set(Lookup(w[1]), w.Length > 2 ? string.Join(" ", w.Skip(2)) : string.Empty); break;
 				case "send": Lookup(w[1]).SendMessage(w[2], w.Length > 3 ? w[3] : null); break;

@@ -46,7 +46,7 @@ public class SummonUnderWorldTests
 			Assert.Contains(Box + "/DLG/haeder_bar/text: EMBER GATE", strOut);
 			Assert.Contains("player_info/text_name: Abyss", strOut);
 			Assert.Contains("bt_fight_0/text_energy: 8", strOut);
-			Assert.Contains("SceneUnderWorld/underworldMain/gate_list/list", strOut.Substring(strOut.IndexOf("SceneUnderWorld/underworldMain\n")));
+			Assert.Matches("SceneUnderWorld/underworldMain/gate_list\r?\n", strOut);
 			Assert.Contains("scene: SceneBattle", strOut);
 		}
 	}
