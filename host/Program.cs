@@ -32,8 +32,12 @@ static class Program
 		SceneManager.sceneLoaded += (scene, mode) => {
 			Console.WriteLine("scene: " + scene.name);
 			Type t = typeof(SceneManage).Assembly.GetType(scene.name);
-			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t))
-				new GameObject(scene.name).AddComponent(t);
+			if (t == null || !typeof(MonoBehaviour).IsAssignableFrom(t))
+				return;
+			// A box held as a scene opens in a running game, whose save and tables are loaded.
+			if (!scene.name.StartsWith("Scene"))
+				GamePlay.data.ToString();
+			new GameObject(scene.name).AddComponent(t);
 		};
 		// The prefab facts that the code relies on without looking them up: the guild upgrade
 		// dialog's bottom bar holds its three tab buttons, and an underworld row its row script.

@@ -24,6 +24,9 @@ public sealed class Host : IDisposable
 		m_server = GameServer.Start(Path.Combine(Dir, "replies"), m_nPort, ServerLog);
 	}
 
+	/// <summary>The game server stand-in's address.</summary>
+	public string Url { get { return "http://127.0.0.1:" + m_nPort + "/"; } }
+
 	public static int FreePort()
 	{
 		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
@@ -63,7 +66,7 @@ public sealed class Host : IDisposable
 			WorkingDirectory = Dir,
 		};
 		psi.Environment["GAME_DATA_PATH"] = Path.Combine(Dir, "user");
-		psi.Environment["GAME_SERVER"] = "http://127.0.0.1:" + m_nPort + "/";
+		psi.Environment["GAME_SERVER"] = Url;
 		psi.Environment["CHAT_HOST"] = strChatHost ?? "http://127.0.0.1:" + FreePort() + "/";
 		using (Process p = Process.Start(psi))
 		{
