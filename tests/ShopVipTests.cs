@@ -99,8 +99,10 @@ public class ShopVipTests
 	{
 		using (Host h = new Host())
 		{
-			string strOut = h.Run("VipListBox", "frames 3\nshow VipListBox");
+			string strOut = h.Run("VipListBox", "frames 3\nshow VipListBox\nclick VipListBox/list/vip_list_bar(Clone)\nshow VipListBox/vip_info");
 			Assert.Contains("text_current_vip: VIP 2", strOut);
+			Assert.Contains("vip_info/text_daily_offer_num: X 2", strOut);
+			Assert.Contains("vip_info/text_name: VIP 1", strOut);
 			Assert.Contains("text_current_vip_exp_max:  / 300 EXP", strOut);
 			Assert.Contains("text_name: VIP 10", strOut);
 		}
