@@ -1,3 +1,7 @@
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +34,53 @@ public class FriendChatTests
 		finally
 		{
 			GamePlay.s_bVisitFriendMode = false;
+		}
+	}
+
+	static void Say(string strUrl, string strRoom, string strMsg)
+	{
+		using (HttpClient client = new HttpClient())
+			client.PostAsync(strUrl + "say", new FormUrlEncodedContent(new Dictionary<string, string> { { "room_id", strRoom }, { "name", "Kai" }, { "msg", strMsg } })).Wait();
+	}
+
+	[Fact]
+	public void TheChatBarShowsTheNewestMessageOfItsModesRoom()
+	{
+		int nPort = Host.FreePort();
+		string strUrl = "http://127.0.0.1:" + nPort + "/";
+		HttpListener server = ChatServer.Start(Path.Combine(System.AppContext.BaseDirectory, "../../../../stubs/ChatServer/data"), nPort, new StringWriter());
+		try
+		{
+			Game.Start();
+			GameVersion.version.chat_host = strUrl;
+			GuildJoinedDialog.m_nGuildId = 7;
+			GameObject bar = new GameObject("chat_bar");
+			ChatUIListItem show = new GameObject("chat_item").AddComponent<ChatUIListItem>();
+			show.transform.SetParent(bar.transform);
+			bar.AddComponent<ChatButtonBar>();
+			Game.Frames(5);
+			Assert.Equal("Gold stone drops are up", show.transform.Find("text_msg").GetComponent<TypogenicText>().Text);
+
+			Say(strUrl, "7", "Guild raid at nine");
+			Game.Frames(70);
+			Assert.Equal("Gold stone drops are up", show.transform.Find("text_msg").GetComponent<TypogenicText>().Text);
+			Assert.True(bar.transform.Find("noti").gameObject.activeSelf);
+
+			Say(strUrl, "1", "Who wants a duel?");
+			Game.Frames(70);
+			Assert.Equal("Who wants a duel?", show.transform.Find("text_msg").GetComponent<TypogenicText>().Text);
+
+			ChatBox.s_nRoomTypeMode = 1;
+			ChatBox.CBUpdateRoomLatest();
+			Game.Frames(1);
+			Assert.Equal("Guild raid at nine", show.transform.Find("text_msg").GetComponent<TypogenicText>().Text);
+			Assert.False(bar.transform.Find("noti").gameObject.activeSelf);
+			Assert.False(socketmanager.m_bGuildMsgNoti);
+		}
+		finally
+		{
+			ChatBox.s_nRoomTypeMode = 0;
+			server.Stop();
 		}
 	}
 }

@@ -25,6 +25,10 @@ public class Game
 	public static void Frames(int n)
 	{
 		for (int i = 0; i < n; i++)
+		{
 			Loop.Frame();
+			for (int nWait = 0; UnityEngine.Networking.UnityWebRequest.Pending > 0 && nWait < 1000; nWait++)
+				System.Threading.Thread.Sleep(10);
+		}
 	}
 }

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Networking;
 using Xunit;
 
 /// <summary>
@@ -30,8 +29,6 @@ public class ShopVipTests
 		t.gameObject.SendMessage("OnMouseDown");
 		Game.Frames(1);
 		t.gameObject.SendMessage("OnMouseUp");
-		for (int nWait = 0; UnityWebRequest.Pending > 0 && nWait < 1000; nWait++)
-			System.Threading.Thread.Sleep(10);
 		Game.Frames(2);
 	}
 
