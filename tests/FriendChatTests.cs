@@ -83,4 +83,28 @@ public class FriendChatTests
 			server.Stop();
 		}
 	}
+
+	[Fact]
+	public void AvatarsShowTheSummonerPictureOrTheCachedOneWhichTheSplashDeletes()
+	{
+		Game.Start();
+		string strCache = Path.Combine(Application.persistentDataPath, "avatar_cached");
+		Directory.CreateDirectory(strCache);
+		File.WriteAllBytes(Path.Combine(strCache, "avatar_55.png"), new byte[] { 1, 2, 3 });
+		UserAvatar summoner = new GameObject("icon").AddComponent<UserAvatar>();
+		summoner.m_bShowSelf = false;
+		summoner.m_avatarId = 9;
+		UserAvatar friend = new GameObject("icon_friend").AddComponent<UserAvatar>();
+		friend.m_bShowSelf = false;
+		friend.m_avatarId = 0;
+		friend.strUrl = "55";
+		Game.Frames(3);
+		Assert.Equal(1, summoner.m_avatarId);
+		Assert.NotNull(summoner.GetComponent<SpriteRenderer>().sprite);
+		Assert.Equal(new byte[] { 1, 2, 3 }, friend.GetComponent<SpriteRenderer>().sprite.texture.EncodeToPNG());
+
+		new GameObject("SceneSplash").AddComponent<SceneSplash>();
+		Game.Frames(1);
+		Assert.False(Directory.Exists(strCache));
+	}
 }
