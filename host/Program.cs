@@ -34,10 +34,15 @@ static class Program
 			Type t = typeof(SceneManage).Assembly.GetType(scene.name);
 			if (t == null || !typeof(MonoBehaviour).IsAssignableFrom(t))
 				return;
-			// A box held as a scene opens in a running game, whose save and tables are loaded.
-			if (!scene.name.StartsWith("Scene"))
+			// Past the game's first scenes, a scene (or a box held as one) opens in a running game,
+			// whose save and tables are loaded.
+			if (scene.name != "SceneSplash" && scene.name != "ScenePublisher")
 				GamePlay.data.ToString();
-			new GameObject(scene.name).AddComponent(t);
+			GameObject go = new GameObject(scene.name);
+			go.AddComponent(t);
+			// The test hero picker's scene holds the picker panel below its root.
+			if (t == typeof(SceneSelectHeroForTest))
+				go.transform.Find("Canvas/char_select").gameObject.AddComponent<CharSelectionForTest>();
 		};
 		// The prefab facts that the code relies on without looking them up: the guild upgrade
 		// dialog's bottom bar holds its three tab buttons, and an underworld row its row script.

@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class SceneBattleS : SceneManage
 {
-	public static int[] m_heroSelected = new int[4];
-	public static int[] m_EnemySelected = new int[4];
+	public static int[] m_heroSelected = new int[5];
+	public static int[] m_EnemySelected = new int[5];
 	public static int s_nHeroLV = 0;
 	public static int s_nEnemyLV = 0;
 }

@@ -107,4 +107,36 @@ public class FriendChatTests
 		Game.Frames(1);
 		Assert.False(Directory.Exists(strCache));
 	}
+
+	[Fact]
+	public void TheTestPickerStoresTheHeroEnemyAndLevelsForSceneBattleS()
+	{
+		using (Host h = new Host())
+		{
+			const string Scene = "SceneSelectHeroForTest/Canvas/";
+			string strOut = h.Run("SceneSelectHeroForTest", "frames 3\nclick " + Scene + "hero_group/Button_h2\nclick " + Scene + "char_select/hero_group/bt_1\n"
+				+ "click " + Scene + "enemy_group/Button_h1\nshow " + Scene + "char_select/hero_group\nclick " + Scene + "char_select/hero_group/bt_2\n"
+				+ "show " + Scene + "hero_group/Button_h2\nshow " + Scene + "enemy_group/Button_h1");
+			Assert.Contains("hero_group/bt_0: 5", strOut);
+			Assert.Contains("hero_group/bt_3 (hidden)", strOut);
+			Assert.Contains("hero_group/Button_h2: 2", strOut);
+			Assert.Contains("enemy_group/Button_h1: 7", strOut);
+		}
+		Game.Start();
+		GamePlay.data.ToString();
+		GameObject go = new GameObject("SceneSelectHeroForTest");
+		go.transform.Find("Canvas/char_select").gameObject.AddComponent<CharSelectionForTest>();
+		SceneSelectHeroForTest scene = go.AddComponent<SceneSelectHeroForTest>();
+		Game.Frames(1);
+		scene.OnEnemyButton(4);
+		go.transform.Find("Canvas/char_select/hero_group/bt_0").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		go.transform.Find("Canvas/InputFieldHLV").GetComponent<UnityEngine.UI.InputField>().text = "7";
+		go.transform.Find("Canvas/InputFieldELV").GetComponent<UnityEngine.UI.InputField>().text = "0";
+		scene.OnButtonGo();
+		Game.Frames(1);
+		Assert.Equal(5, SceneBattleS.m_EnemySelected[4]);
+		Assert.Equal(6, SceneBattleS.s_nHeroLV);
+		Assert.Equal(0, SceneBattleS.s_nEnemyLV);
+		Assert.Equal("SceneBattleS", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+	}
 }
