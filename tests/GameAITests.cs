@@ -36,4 +36,37 @@ public class GameAITests
 		Assert.Equal(0, nCommand);
 		Assert.Equal(1, nTarget);
 	}
+
+	static int CountCommand(GameCharacter self, GameCharacter[] allies, GameCharacter[] enemies, int nCommand)
+	{
+		int nCount = 0;
+		for (int i = 0; i < 200; i++)
+		{
+			new GameAI(self, allies, enemies).Decision(out int nTarget, out int nPicked);
+			if (nPicked == nCommand)
+				nCount++;
+		}
+		return nCount;
+	}
+
+	[Fact]
+	public void HealAndBuffAreChosenOnlyWhenNeeded()
+	{
+		Game.Start();
+		GamePlay.data.ToString();
+		SkillCondition.LoadALLAI(null);
+		GameCharacter[] enemies = { Char("mo5", 1f), Char("mo6", 1f) };
+		GameCharacter healer = Char("he2", 1f);
+		GameCharacter wounded = Char("he1", 0.05f);
+		Assert.True(CountCommand(healer, new[] { healer, wounded }, enemies, 0) > 0);
+		wounded.chStat.HP = wounded.chStat.HPMAX;
+		Assert.Equal(0, CountCommand(healer, new[] { healer, wounded }, enemies, 0));
+
+		GameCharacter buffer = Char("he3", 1f);
+		GameCharacter[] allies = { buffer, Char("he4", 1f) };
+		Assert.True(CountCommand(buffer, allies, enemies, 0) > 0);
+		foreach (GameCharacter ally in allies)
+			ally.chStat.AddBuffDebuffStat(buffer.gSkill[0].SKILLEFFECT[0], 1, true, false, 1, false, false);
+		Assert.Equal(0, CountCommand(buffer, allies, enemies, 0));
+	}
 }
