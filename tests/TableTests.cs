@@ -25,4 +25,24 @@ public class TableTests
 		File.WriteAllText(strSkill, File.ReadAllText(strSkill).Replace("\"power\": 120", "\"power\": 121"));
 		Assert.NotEqual(strFirst, Checksum());
 	}
+
+	[Fact]
+	public void LookupsAnswerFromTheCachedTables()
+	{
+		Game.Start();
+		GamePlay.data.ToString();
+		Assert.Equal("Lysa", HeroDataBase.CharData("he2").Name);
+		Assert.Null(HeroDataBase.CharData("he0"));
+		Assert.Equal(HeroDataBase.CharData("mo6"), HeroDataBase.CharData(HeroDataBase.CharDataId("mo_goblin")));
+		Assert.Equal(new[] { 5, 6, 7 }, HeroDataBase.GetAllHeroesIdByRace("monster"));
+		Assert.Equal(new[] { 2 }, HeroDataBase.GetAllHeroesIdByGender("female"));
+		Assert.Equal(120, HeroDataBase.CharSkill("sk1").POWER);
+		Assert.Equal("Iron Sword", HeroDataBase.Item("1").Title);
+		Assert.Null(HeroDataBase.Item("99"));
+
+		HeroDataBase.CalZoneIDMapIDStageIDFromMapID(202);
+		Assert.Equal(new[] { 1, 0, 1 }, new[] { GamePlay.data.CurrentZoneId, GamePlay.data.CurrentMapId, GamePlay.data.CurrentStageId });
+		HeroDataBase.CalZoneIDMapIDStageIDFromMapID(999);
+		Assert.Equal(new[] { 1, 0, 1 }, new[] { GamePlay.data.CurrentZoneId, GamePlay.data.CurrentMapId, GamePlay.data.CurrentStageId });
+	}
 }
