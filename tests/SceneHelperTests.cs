@@ -46,4 +46,28 @@ public class SceneHelperTests
 			Screen.height = 1080;
 		}
 	}
+
+	[Fact]
+	public void TheBattleMapSetsFogAndAmbientAndFadesTheCamera()
+	{
+		Game.Start();
+		GameBattleMap map = new GameObject("map").AddComponent<GameBattleMap>();
+		map.m_bFog = true;
+		map.m_clFog = Color.red;
+		map.m_clAmbient = Color.blue;
+		map.m_gCam = new GameObject("camera").AddComponent<GameCamera>();
+		Game.Frames(1);
+		Assert.True(RenderSettings.fog);
+		Assert.Equal(Color.red, RenderSettings.fogColor);
+		Assert.Equal(Color.blue, RenderSettings.ambientLight);
+
+		map.DimColor();
+		Game.Frames(120);
+		Assert.Equal(0.7f, map.m_gCam.m_fDim);
+		map.EnableMap();
+		Game.Frames(120);
+		Assert.Equal(0f, map.m_gCam.m_fDim);
+		map.ShowFog(false);
+		Assert.False(RenderSettings.fog);
+	}
 }
