@@ -69,4 +69,21 @@ public class GameAITests
 			ally.chStat.AddBuffDebuffStat(buffer.gSkill[0].SKILLEFFECT[0], 1, true, false, 1, false, false);
 		Assert.Equal(0, CountCommand(buffer, allies, enemies, 0));
 	}
+
+	[Fact]
+	public void AProvokingEnemyDrawsTheAttackAndIsTinted()
+	{
+		Game.Start();
+		GamePlay.data.ToString();
+		SkillCondition.LoadALLAI(null);
+		GameCharacter knight = Char("he1", 1f);
+		GameCharacter[] enemies = { Char("mo5", 1f), Char("mo6", 1f), Char("mo7", 1f) };
+		enemies[2].chStat.AddBuffDebuffStat(HeroDataBase.SkillEffectUse("ef5"), 1, true, false, 1, false, false);
+		for (int i = 0; i < 20; i++)
+		{
+			new GameAI(knight, new[] { knight }, enemies).Decision(out int nTarget, out int nCommand);
+			Assert.Equal(2, nTarget);
+		}
+		Assert.Equal(Color.red, enemies[2].m_clState);
+	}
 }
