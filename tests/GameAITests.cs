@@ -8,7 +8,7 @@ using Xunit;
 [Collection("Game")]
 public class GameAITests
 {
-	static GameCharacter Char(string strKey, float fHp)
+	internal static GameCharacter Char(string strKey, float fHp)
 	{
 		CharacterSlot cs = new CharacterSlot();
 		cs.SetJSON(JsonMapper.ToObject("{\"cid\":\"" + strKey + "\"}"));

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -69,5 +70,23 @@ public class SceneHelperTests
 		Assert.Equal(0f, map.m_gCam.m_fDim);
 		map.ShowFog(false);
 		Assert.False(RenderSettings.fog);
+	}
+
+	[Fact]
+	public void TheArrowShowsTheElementAdvantage()
+	{
+		Game.Start();
+		GamePlay.data.ToString();
+		ArrowCursor arrow = new GameObject("arrow_cursor").AddComponent<ArrowCursor>();
+		GameCharacter fire = GameAITests.Char("he1", 1f);
+		System.Func<string> shown = () => string.Join(",", new[] { "arrow", "arrow_g", "arrow_y", "arrow_b" }.Where(s => arrow.transform.Find(s).gameObject.activeSelf));
+		arrow.SetAdventage(fire, GameAITests.Char("he4", 1f));
+		Assert.Equal("arrow_g", shown());
+		arrow.SetAdventage(GameAITests.Char("he4", 1f), fire);
+		Assert.Equal("arrow", shown());
+		arrow.SetAdventage(fire, GameAITests.Char("mo6", 1f));
+		Assert.Equal("arrow_y", shown());
+		arrow.SetArrowColor(100);
+		Assert.Equal("arrow_b", shown());
 	}
 }
