@@ -45,4 +45,25 @@ public class TableTests
 		HeroDataBase.CalZoneIDMapIDStageIDFromMapID(999);
 		Assert.Equal(new[] { 1, 0, 1 }, new[] { GamePlay.data.CurrentZoneId, GamePlay.data.CurrentMapId, GamePlay.data.CurrentStageId });
 	}
+
+	[Fact]
+	public void ArcaneCardsGiveTheirStatsAndEffects()
+	{
+		Game.Start();
+		GamePlay.data.ToString();
+		ArcaneCardData flame = HeroDataBase.get().Arcane("1");
+		Assert.Equal(1.2f, (float)flame.DMGRate, 3);
+		Assert.True(flame.FirstStrike);
+		Assert.Equal(0.7f, (float)HeroDataBase.get().Arcane("2").DEFRate, 3);
+		Assert.False(HeroDataBase.get().Arcane("2").FirstStrike);
+
+		GameCharacter fire = GameAITests.Char("he1", 1f);
+		GameCharacter wind = GameAITests.Char("he4", 1f);
+		flame.AddBuffToHero(fire);
+		flame.AddBuffToHero(wind);
+		flame.UseStartBattleArcane(fire);
+		Assert.True(fire.chStat.IsHasBuffDebuffAlready(HeroDataBase.SkillEffectUse("ef1")));
+		Assert.False(wind.chStat.IsHasBuffDebuffAlready(HeroDataBase.SkillEffectUse("ef1")));
+		Assert.Equal(2, fire.m_nGuardTurn);
+	}
 }
