@@ -66,4 +66,25 @@ public class TableTests
 		Assert.False(wind.chStat.IsHasBuffDebuffAlready(HeroDataBase.SkillEffectUse("ef1")));
 		Assert.Equal(2, fire.m_nGuardTurn);
 	}
+
+	[Fact]
+	public void ItemSetsNeedEveryPieceAndGiveTheirEffects()
+	{
+		Game.Start();
+		GamePlay.data.ToString();
+		ItemSetData set = HeroDataBase.get().ItemSet("1");
+		CharacterSlot slot = new CharacterSlot();
+		slot.SetJSON(LitJson.JsonMapper.ToObject("{\"cid\":\"he1\",\"equip\":[\"2\",\"1\"]}"));
+		Assert.True(set.IsIteamSet(slot, false));
+		slot.SetJSON(LitJson.JsonMapper.ToObject("{\"cid\":\"he1\",\"equip\":[\"2\",\"3\"]}"));
+		Assert.False(set.IsIteamSet(slot, false));
+		Assert.Equal(1.1f, (float)set.DMGRate, 3);
+
+		GameCharacter knight = GameAITests.Char("he1", 1f);
+		set.AddItemSetSkillToHero(knight);
+		set.UseStartBattleItemSet(knight);
+		Assert.True(knight.chStat.IsHasBuffDebuffAlready(HeroDataBase.SkillEffectUse("ef1")));
+		Assert.False(knight.chStat.IsHasBuffDebuffAlready(HeroDataBase.SkillEffectUse("ef4")));
+		Assert.Equal(1, knight.m_nGuardTurn);
+	}
 }
