@@ -89,4 +89,32 @@ public class SceneHelperTests
 		arrow.SetArrowColor(100);
 		Assert.Equal("arrow_b", shown());
 	}
+
+	[Fact]
+	public void BillboardRenderQueueAndClickDoWhatTheySay()
+	{
+		Game.Start();
+		Camera.main.transform.position = new Vector3(10, 5, 10);
+		GameObject parent = new GameObject("hero");
+		parent.transform.position = new Vector3(0, 0, 10);
+		GameBillboard board = new GameObject("hp_bar").AddComponent<GameBillboard>();
+		board.transform.SetParent(parent.transform);
+		board.fDrawOffset = 2f;
+		Game.Frames(1);
+		Assert.Equal(1.789f, board.transform.position.x, 2);
+		Assert.Equal(0.894f, board.transform.position.y, 2);
+		Assert.Equal(-90f, board.transform.rotation.eulerAngles.y, 3);
+
+		GameObject fx = new GameObject("fx");
+		fx.AddComponent<Renderer>();
+		fx.AddComponent<SetRenderQueue>();
+		Assert.Equal(3000, fx.GetComponent<Renderer>().materials[0].renderQueue);
+
+		UiClick click = new GameObject("bt").AddComponent<UiClick>();
+		GameObject clicked = null;
+		click.OnPointerClick(null);
+		click.m_acClick = go => clicked = go;
+		click.OnPointerClick(null);
+		Assert.Same(click.gameObject, clicked);
+	}
 }
