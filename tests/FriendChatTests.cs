@@ -123,7 +123,6 @@ public class FriendChatTests
 			Assert.Contains("enemy_group/Button_h1: 7", strOut);
 		}
 		Game.Start();
-		GamePlay.data.ToString();
 		GameObject go = new GameObject("SceneSelectHeroForTest");
 		go.transform.Find("Canvas/char_select").gameObject.AddComponent<CharSelectionForTest>();
 		SceneSelectHeroForTest scene = go.AddComponent<SceneSelectHeroForTest>();

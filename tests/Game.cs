@@ -6,7 +6,8 @@ using Xunit;
 
 /// <summary>
 /// The game's code run in this process, on the engine stand-in, with a fresh persistentDataPath
-/// seeded from src/Data as the start does; the tests using it run one at a time.
+/// seeded from src/Data and the save and tables loaded, as the start does for a scene past the
+/// first; the tests using it run one at a time.
 /// </summary>
 [CollectionDefinition("Game", DisableParallelization = true)]
 public class Game
@@ -19,6 +20,7 @@ public class Game
 			File.Copy(f, Path.Combine(strDir, Path.GetFileName(f)));
 		PlayerPrefs.Reload();
 		GamePlay.ResetData();
+		GamePlay.data.ToString();
 		SceneManager.LoadScene("SceneTest");
 	}
 

@@ -22,7 +22,6 @@ public class GameAITests
 	public void AMetSkillConditionWinsAndTargetsALivingEnemy()
 	{
 		Game.Start();
-		GamePlay.data.ToString();
 		SkillCondition.LoadALLAIResources();
 		GameCharacter slime = Char("mo5", 0.2f);
 		GameCharacter[] heroes = { Char("he1", 0f), Char("he2", 1f) };
@@ -53,7 +52,6 @@ public class GameAITests
 	public void HealAndBuffAreChosenOnlyWhenNeeded()
 	{
 		Game.Start();
-		GamePlay.data.ToString();
 		SkillCondition.LoadALLAI(null);
 		GameCharacter[] enemies = { Char("mo5", 1f), Char("mo6", 1f) };
 		GameCharacter healer = Char("he2", 1f);
@@ -74,7 +72,6 @@ public class GameAITests
 	public void AProvokingEnemyDrawsTheAttackAndIsTinted()
 	{
 		Game.Start();
-		GamePlay.data.ToString();
 		SkillCondition.LoadALLAI(null);
 		GameCharacter knight = Char("he1", 1f);
 		GameCharacter[] enemies = { Char("mo5", 1f), Char("mo6", 1f), Char("mo7", 1f) };

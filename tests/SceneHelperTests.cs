@@ -76,7 +76,6 @@ public class SceneHelperTests
 	public void TheArrowShowsTheElementAdvantage()
 	{
 		Game.Start();
-		GamePlay.data.ToString();
 		ArrowCursor arrow = new GameObject("arrow_cursor").AddComponent<ArrowCursor>();
 		GameCharacter fire = GameAITests.Char("he1", 1f);
 		System.Func<string> shown = () => string.Join(",", new[] { "arrow", "arrow_g", "arrow_y", "arrow_b" }.Where(s => arrow.transform.Find(s).gameObject.activeSelf));

@@ -57,7 +57,6 @@ public class ShopVipTests
 		Assert.False(list.Find("list").gameObject.activeSelf);
 		Assert.Equal(new[] { "1,000", "5,000", "12,000" }, Texts(list.Find("list2"), "text_gold"));
 
-		GamePlay.data.SaveData["double_diamond"] = LitJson.JsonMapper.ToObject("[false,true,false]");
 		list = Shop(GameConst.TYPE_ITEM.INAPP).transform;
 		Assert.Equal(new[] { "60", "660", "700" }, Texts(list.Find("list2"), "text_diamond"));
 		Assert.True(list.Find("promo_tag").gameObject.activeSelf);

@@ -30,7 +30,6 @@ public class TableTests
 	public void LookupsAnswerFromTheCachedTables()
 	{
 		Game.Start();
-		GamePlay.data.ToString();
 		Assert.Equal("Lysa", HeroDataBase.CharData("he2").Name);
 		Assert.Null(HeroDataBase.CharData("he0"));
 		Assert.Equal(HeroDataBase.CharData("mo6"), HeroDataBase.CharData(HeroDataBase.CharDataId("mo_goblin")));
@@ -50,7 +49,6 @@ public class TableTests
 	public void ArcaneCardsGiveTheirStatsAndEffects()
 	{
 		Game.Start();
-		GamePlay.data.ToString();
 		ArcaneCardData flame = HeroDataBase.get().Arcane("1");
 		Assert.Equal(1.2f, (float)flame.DMGRate, 3);
 		Assert.True(flame.FirstStrike);
@@ -71,7 +69,6 @@ public class TableTests
 	public void ItemSetsNeedEveryPieceAndGiveTheirEffects()
 	{
 		Game.Start();
-		GamePlay.data.ToString();
 		ItemSetData set = HeroDataBase.get().ItemSet("1");
 		CharacterSlot slot = new CharacterSlot();
 		slot.SetJSON(LitJson.JsonMapper.ToObject("{\"cid\":\"he1\",\"equip\":[\"2\",\"1\"]}"));
