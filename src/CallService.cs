@@ -28,11 +28,11 @@ public class CallService
 	}
 
 	/// <summary>
-	/// The service, its requests run by mb's coroutines; Use(null) starts over with no owner.
+	/// The shared service, its requests run by mb's coroutines; Use(null) keeps the owner it has.
 	/// </summary>
 	public static CallService Use(MonoBehaviour mb)
 	{
-		if (s_use == null || mb == null)
+		if (s_use == null)
 			s_use = new CallService();
 		if (mb != null)
 			s_use.m_owner = mb;

@@ -82,7 +82,7 @@ public class GamePlay
 	}
 
 	/// <summary>
-	/// Merges the keys of jsDat into the save, rebuilds the player and the teams from it, and
+	/// Merges the keys of jsDat into the save over the player's current token, rebuilds the player and the teams from it, and
 	/// writes it to the save file when bSave is set.
 	/// </summary>
 	public void UpdateGameSave(JsonData jsDat, bool bSave = false)
@@ -92,6 +92,8 @@ public class GamePlay
 			m_jsSave = new JsonData();
 			m_jsSave.SetJsonType(JsonType.Object);
 		}
+		if (Player != null)
+			m_jsSave["token"] = Player.StrToken;
 		if (jsDat != null && jsDat.IsObject)
 			foreach (string strKey in new List<string>(jsDat.Keys))
 				m_jsSave[strKey] = jsDat[strKey];

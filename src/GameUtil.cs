@@ -118,7 +118,7 @@ public class GameUtil
 	/// </summary>
 	public static GameObject ShowMessageBoxCANCEL_Lock(string strHeader, string strDesc, Action acOK, Action acCancel = null, string strLayer = "")
 	{
-		return ShowBox("messageBoxCancel", strHeader, strDesc, acOK, acCancel, strLayer);
+		return HudInput.s_goLock = ShowBox("messageBoxCancel", strHeader, strDesc, acOK, acCancel, strLayer);
 	}
 
 	public static void ShowBuyDialog()

@@ -3,11 +3,15 @@ using UnityEngine;
 
 /// <summary>
 /// Button of the HUD: the engine's mouse messages on this object call the mouse-up callback while
-/// m_bEnable is on. Up is set for the frame of a mouse up, read in Update and cleared after it.
+/// m_bEnable is on, and no locking box outside it is open. Up is set for the frame of a mouse up, read in Update and cleared after it.
 /// </summary>
 public class HudInput : MonoBehaviour
 {
 	public bool m_bEnable = true;
+	/// <summary>
+	/// The box that alone takes taps while it is open (GameUtil.ShowMessageBoxCANCEL_Lock).
+	/// </summary>
+	public static GameObject s_goLock;
 	public GameDrag m_Drag;
 	Action<GameObject> m_acMouseUp;
 	bool m_bDown;
@@ -49,16 +53,21 @@ public class HudInput : MonoBehaviour
 		m_bUp = false;
 	}
 
+	bool Locked()
+	{
+		return s_goLock != null && !transform.IsChildOf(s_goLock.transform);
+	}
+
 	void OnMouseDown()
 	{
-		if (m_bEnable)
+		if (m_bEnable && !Locked())
 			m_bDown = true;
 	}
 
 	void OnMouseUp()
 	{
 		m_bDown = false;
-		if (!m_bEnable || !isActiveAndEnabled)
+		if (!m_bEnable || !isActiveAndEnabled || Locked())
 			return;
 		m_bUp = true;
 		if (m_acMouseUp != null)

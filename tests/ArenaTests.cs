@@ -60,6 +60,16 @@ public class ArenaTests
 	}
 
 	[Fact]
+	public void TheRanksTokenOutlastsASaveMerge()
+	{
+		using (Host h = new Host())
+		{
+			h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 8\nclick " + Box + "/DLG/bt_history\nframes 8\nclick " + Box + "/DLG/bt_close\nframes 8\nclick Button/bt_reward\nframes 8");
+			Assert.Contains("ArenaReward token=tok-local-2", h.ServerLog.ToString());
+		}
+	}
+
+	[Fact]
 	public void FightFailingOrUnansweredStaysInTheArena()
 	{
 		using (Host h = new Host())

@@ -93,4 +93,16 @@ public class SummonUnderWorldTests
 			Assert.Contains(Box + "/DLG/text_time/text_timecount:", strOut);
 		}
 	}
+
+	[Fact]
+	public void TheKeyPromptHoldsTapsOnTheGatesBehindIt()
+	{
+		using (Host h = new Host())
+		{
+			OpenGate(h, "\"mode\": 1, \"opened\": false, \"error_code\": 0", "\"enable\": true, \"diamond_use\": 50",
+				"click " + Gate + "\nframes 5\nclick messageBoxCancel(Clone)/bt_ok\nframes 3");
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(h.ServerLog.ToString(), "confirm=0"));
+			Assert.Contains("area_id=a1&confirm=1", h.ServerLog.ToString());
+		}
+	}
 }
