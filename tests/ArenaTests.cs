@@ -53,7 +53,7 @@ public class ArenaTests
 
 			strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 8\nclick " + Box + "/DLG/bt_history\nframes 8\nshow " + Box + "/list\n"
 				+ "click " + Box + "/DLG/bt_message\nframes 8\nshow TauntMessageSelectorBox(Clone)");
-			Assert.Contains("text_status: arena_history_defence_fail", strOut);
+			Assert.Contains("text_status: Defence lost", strOut);
 			Assert.Contains("bubble/text_taunt: Too easy.", strOut);
 			Assert.Contains("TauntMessageSelectorBox(Clone)", strOut);
 		}
@@ -80,7 +80,7 @@ public class ArenaTests
 
 			h.Reply("ArenaBattle", "{\"status\":\"1\",\"data\":{\"game_error\":\"arn_en_not_enough\"}}");
 			strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 8\nclick " + Row + "/bt_fight\nframes 8\nshow messageBoxCancel(Clone)");
-			Assert.Contains("arena_en_not_enough_header", strOut);
+			Assert.Contains("text_header: Not enough energy", strOut);
 			Assert.DoesNotContain("scene: SceneBattle", strOut);
 		}
 	}

@@ -68,7 +68,7 @@ public class SummonUnderWorldTests
 			// The save holds one silver key, no golden key and 120 diamonds.
 			string strOut = OpenGate(h, "\"mode\": 1, \"opened\": false, \"error_code\": 0", "\"enable\": true, \"diamond_use\": 50",
 				"show messageBoxCancel(Clone)\nclick messageBoxCancel(Clone)/bt_ok\nframes 3");
-			Assert.Contains("text_header: use_silver_key_header", strOut);
+			Assert.Contains("text_header: Silver key", strOut);
 			Assert.Contains("area_id=a1&confirm=1", h.ServerLog.ToString());
 			Assert.DoesNotContain(Box, strOut);
 
@@ -79,14 +79,14 @@ public class SummonUnderWorldTests
 
 			strOut = OpenGate(h, "\"mode\": 2, \"opened\": false, \"error_code\": 0", "\"enable\": true, \"diamond_use\": 500",
 				"click messageBoxCancel(Clone)/bt_ok\nframes 2\nshow messageBoxCancel(Clone)\nclick messageBoxCancel(Clone)/bt_ok\nframes 3\nshow ShopBuyList(Clone)");
-			Assert.Contains("text_header: underworld_open_gate_diamond_header", strOut);
+			Assert.Contains("text_header: Not enough diamonds", strOut);
 			Assert.Contains("brivania_bar(Clone)/text_diamond: 60", strOut);
 
 			strOut = OpenGate(h, "\"mode\": 2, \"opened\": false, \"error_code\": 0", "\"enable\": false, \"diamond_use\": 50", "show messageBox(Clone)");
-			Assert.Contains("text_header: no_golden_key_header", strOut);
+			Assert.Contains("text_header: No golden key", strOut);
 
 			strOut = OpenGate(h, "\"mode\": 2, \"opened\": true, \"error_code\": 1", "\"enable\": true, \"diamond_use\": 50", "show messageBoxCancel(Clone)");
-			Assert.Contains("text_header: underworld_open_gate_diamond_header", strOut);
+			Assert.Contains("text_header: Not enough diamonds", strOut);
 			Assert.DoesNotContain(Box, strOut);
 
 			strOut = OpenGate(h, "\"mode\": 2, \"opened\": true, \"error_code\": 0", "\"enable\": true, \"diamond_use\": 50", "show " + Box + "/DLG/text_time");
