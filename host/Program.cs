@@ -8,7 +8,8 @@
 //   send <path> <method> [arg]   a message to the object's scripts, as a scene's button does
 //   frames <n>            runs n frames
 //   show <path>           prints the object and those under it, each with its texts, and
-//                         (hidden) for one that is not active
+//                         (hidden) for one that is not active; "<path> (absent)" where the scene
+//                         lacks it
 //   quit
 // Every command but frames, show and quit is followed by one frame. Each frame waits for the web
 // requests sent in it to be answered, as the network would between frames. The first run seeds
@@ -61,7 +62,10 @@ static class Program
 			{
 				case "quit": return 0;
 				case "frames": Frames(int.Parse(w[1])); continue;
-				case "show": Show(Lookup(strPath).transform, strPath); continue;
+				case "show":
+					Transform t = Existing(strPath);
+					if (t == null) Console.WriteLine(strPath + " (absent)"); else Show(t, strPath);
+					continue;
 				case "click": Click(w.Length > 1 ? Lookup(strPath) : null); break;
 				case "key": Input.PressKey(Enum.Parse<KeyCode>(w[1], true)); break;
 				case "set": Set(Lookup(w[1]), w.Length > 2 ? string.Join(" ", w.Skip(2)) : string.Empty); break;
@@ -74,21 +78,32 @@ static class Program
 	}
 
 	/// <summary>
-	/// The object at a slash path from a root, hidden ones too; a path the scene lacks is made
-	/// blank, as the engine's Find does.
+	/// The object at a slash path from a root, or else from any object below one, hidden ones
+	/// too; null where the scene lacks it.
 	/// </summary>
-	static GameObject Lookup(string strPath)
+	static Transform Existing(string strPath)
 	{
 		string[] parts = strPath.Trim('/').Split('/');
-		foreach (GameObject root in Loop.RootObjects.Where(r => r.name == parts[0]))
+		foreach (Transform start in Loop.RootObjects.SelectMany(r => r.GetComponentsInChildren<Transform>(true))
+			.Where(s => s.name == parts[0]).OrderBy(s => s.parent != null))
 		{
-			Transform t = root.transform;
+			Transform t = start;
 			for (int i = 1; t != null && i < parts.Length; i++)
 				t = t.Cast<Transform>().FirstOrDefault(c => c.name == parts[i]);
 			if (t != null)
-				return t.gameObject;
+				return t;
 		}
-		return GameObject.Find(strPath);
+		return null;
+	}
+
+	/// <summary>
+	/// The object at a slash path (see Existing); a path the scene lacks is made blank, as the
+	/// engine's Find does.
+	/// </summary>
+	static GameObject Lookup(string strPath)
+	{
+		Transform t = Existing(strPath);
+		return t != null ? t.gameObject : GameObject.Find(strPath);
 	}
 
 	static void Seed()

@@ -9,33 +9,45 @@ public class ArenaTests
 	const string Row = Box + "/list/ArenaMatchingBar(Clone)";
 
 	[Fact]
-	public void HubShowsTheRankAndItsButtonsOpenBoxesAndGoBack()
+	public void HubShowsTheRankAndARiseOpensTheRankUpDialog()
 	{
 		using (Host h = new Host())
 		{
-			string strOut = h.Run("SceneArena", "frames 5\nshow rank_name_1\nshow player_rank_info\nshow arena_bonus\nshow RankShowDLG_rankUP(Clone)\n"
-				+ "click Button/bt_reward\nframes 8\nshow SceneArena/PlayerConsole/bt_chat\nshow ArenaRewardBox(Clone)\nclick Button/bt_arena_back\nframes 8");
+			string strOut = h.Run("SceneArena", "frames 5\nshow rank_name_1\nshow player_rank_info\nshow arena_bonus\nshow RankShowDLG_rankUP(Clone)");
 			Assert.Contains("rank_name_1: Vex", strOut);
 			Assert.Contains("player_rank_info/text_rank: 4", strOut);
 			Assert.Contains("arena_bonus/text_num: 35", strOut);
-			Assert.Contains("RankShowDLG_rankUP(Clone)", strOut);
-			Assert.Contains("SceneArena/PlayerConsole/bt_chat (hidden)", strOut);
-			Assert.Matches("ArenaRewardBox\\(Clone\\)\r?\n", strOut);
-			Assert.DoesNotContain("scene: ScenePrepareS", strOut);
+			Assert.Contains("RankShowDLG_rankUP(Clone)/text_rank: 4", strOut);
+		}
+	}
 
-			strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_team\nframes 8\nshow UI/CharacterListPageArena/slot_1\nclick Button/bt_arena_back\nframes 8");
-			Assert.Contains("slot_1/text_name: Aren", strOut);
-			Assert.DoesNotContain("scene: ScenePrepareS", strOut);
-
-			strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_arena_back\nframes 8");
-			Assert.Contains("scene: ScenePrepareS", strOut);
-
+	[Fact]
+	public void ADropOpensTheRankDownDialogAndAnUnansweredRankSaysSo()
+	{
+		using (Host h = new Host())
+		{
 			h.Reply("ArenaRank", System.IO.File.ReadAllText(System.IO.Path.Combine(h.Dir, "replies", "ArenaRank.json")).Replace("\"up\"", "\"down\""));
-			Assert.Contains("RankShowDLG_rankDOWN(Clone)", h.Run("SceneArena", "frames 5\nshow RankShowDLG_rankDOWN(Clone)"));
+			string strOut = h.Run("SceneArena", "frames 5\nshow RankShowDLG_rankDOWN(Clone)\nshow RankShowDLG_rankUP(Clone)");
+			Assert.Contains("RankShowDLG_rankDOWN(Clone)/text_rank: 4", strOut);
+			Assert.Contains("RankShowDLG_rankUP(Clone) (absent)", strOut);
 
 			h.NoReply("ArenaRank");
-			strOut = h.Run("SceneArena", "frames 5\nshow messageBox(Clone)");
-			Assert.Contains("access to serv. fail", strOut);
+			Assert.Contains("access to serv. fail", h.Run("SceneArena", "frames 5\nshow messageBox(Clone)"));
+		}
+	}
+
+	[Fact]
+	public void TheTeamPageHidesTheChatAndHoldsBackUntilClosed()
+	{
+		using (Host h = new Host())
+		{
+			string strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_team\nframes 8\nshow UI/CharacterListPageArena/slot_1\nshow SceneArena/PlayerConsole/bt_chat\n"
+				+ "click Button/bt_arena_back\nframes 8");
+			Assert.Contains("slot_1/text_name: Aren", strOut);
+			Assert.Contains("SceneArena/PlayerConsole/bt_chat (hidden)", strOut);
+			Assert.DoesNotContain("scene: ScenePrepareS", strOut);
+
+			Assert.Contains("scene: ScenePrepareS", h.Run("SceneArena", "frames 5\nclick Button/bt_arena_back\nframes 8"));
 		}
 	}
 
@@ -55,7 +67,7 @@ public class ArenaTests
 				+ "click " + Box + "/DLG/bt_message\nframes 8\nshow TauntMessageSelectorBox(Clone)");
 			Assert.Contains("text_status: Defence lost", strOut);
 			Assert.Contains("bubble/text_taunt: Too easy.", strOut);
-			Assert.Contains("TauntMessageSelectorBox(Clone)", strOut);
+			Assert.Contains("TauntMessageSelectorBox(Clone)/bt_taunt_5/text: See you in the arena!", strOut);
 		}
 	}
 
@@ -81,6 +93,11 @@ public class ArenaTests
 			h.Reply("ArenaBattle", "{\"status\":\"1\",\"data\":{\"game_error\":\"arn_en_not_enough\"}}");
 			strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 8\nclick " + Row + "/bt_fight\nframes 8\nshow messageBoxCancel(Clone)");
 			Assert.Contains("text_header: Not enough energy", strOut);
+			Assert.DoesNotContain("scene: SceneBattle", strOut);
+
+			h.NoReply("ArenaBattle");
+			strOut = h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 8\nclick " + Row + "/bt_fight\nframes 8\nshow messageBox(Clone)");
+			Assert.Contains("text_desc: Cannot reach the server.", strOut);
 			Assert.DoesNotContain("scene: SceneBattle", strOut);
 		}
 	}

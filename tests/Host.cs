@@ -72,9 +72,10 @@ public sealed class Host : IDisposable
 		{
 			p.StandardInput.Write(strCommands.Replace("\r", string.Empty) + "\nquit\n");
 			p.StandardInput.Close();
-			string strErr = p.StandardError.ReadToEndAsync().Result;
+			System.Threading.Tasks.Task<string> err = p.StandardError.ReadToEndAsync();
 			string strOut = p.StandardOutput.ReadToEnd();
 			p.WaitForExit();
+			string strErr = err.Result;
 			if (p.ExitCode != 0)
 				throw new Exception("host exited " + p.ExitCode + "\n" + strOut + strErr);
 			return strOut;

@@ -90,7 +90,7 @@ public class SceneHelperTests
 	}
 
 	[Fact]
-	public void BillboardRenderQueueAndClickDoWhatTheySay()
+	public void ABillboardFacesTheCameraAtItsOffset()
 	{
 		Game.Start();
 		Camera.main.transform.position = new Vector3(10, 5, 10);
@@ -103,15 +103,25 @@ public class SceneHelperTests
 		Assert.Equal(1.789f, board.transform.position.x, 2);
 		Assert.Equal(0.894f, board.transform.position.y, 2);
 		Assert.Equal(-90f, board.transform.rotation.eulerAngles.y, 3);
+	}
 
+	[Fact]
+	public void EffectsDrawInTheTransparentQueue()
+	{
+		Game.Start();
 		GameObject fx = new GameObject("fx");
 		fx.AddComponent<Renderer>();
 		fx.AddComponent<SetRenderQueue>();
 		Assert.Equal(3000, fx.GetComponent<Renderer>().materials[0].renderQueue);
+	}
 
+	[Fact]
+	public void AUiClickCallsItsCallbackWhenItHasOne()
+	{
+		Game.Start();
 		UiClick click = new GameObject("bt").AddComponent<UiClick>();
 		GameObject clicked = null;
-		click.OnPointerClick(null);
+		Assert.Null(Record.Exception(() => click.OnPointerClick(null)));
 		click.m_acClick = go => clicked = go;
 		click.OnPointerClick(null);
 		Assert.Same(click.gameObject, clicked);

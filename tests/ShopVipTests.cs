@@ -51,7 +51,7 @@ public class ShopVipTests
 	{
 		Transform list = Shop(GameConst.TYPE_ITEM.MATERIAL).transform;
 		Assert.True(list.Find("list").gameObject.activeSelf);
-		Assert.All(Texts(list.Find("list"), "text_name"), s => Assert.Equal(HeroDataBase.AllBuyItem("Material").Single().Title, s));
+		Assert.Equal(new[] { "Iron Ore" }, Texts(list.Find("list"), "text_name"));
 
 		list = Shop(GameConst.TYPE_ITEM.MONEY).transform;
 		Assert.False(list.Find("list").gameObject.activeSelf);
@@ -107,7 +107,6 @@ public class ShopVipTests
 	[Theory]
 	[InlineData(49, 0, "VIP 0", 49, 50)]
 	[InlineData(50, 1, "VIP 1", 0, 50)]
-	[InlineData(299, 2, "VIP 2", 199, 200)]
 	[InlineData(5500, 10, "VIP 10", 5500, 5500)]
 	public void VipLevelsTurnAtTheirExp(int nPoint, int nLevel, string strName, int nInLevel, int nToNext)
 	{

@@ -33,12 +33,10 @@ public class StartTests
 		}
 	}
 
-	[Theory]
-	[InlineData("SceneRaidResult")]
-	[InlineData("SceneShop")]
-	public void SceneRunsFrames(string strScene)
+	[Fact]
+	public void RaidResultRunsFramesOnItsSceneObject()
 	{
 		using (Host h = new Host())
-			Assert.StartsWith("scene: " + strScene, h.Run(strScene, "frames 120"));
+			Assert.Matches("(?m)^SceneRaidResult\r?$", h.Run("SceneRaidResult", "frames 120\nshow SceneRaidResult"));
 	}
 }

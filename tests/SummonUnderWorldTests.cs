@@ -27,9 +27,9 @@ public class SummonUnderWorldTests
 			Assert.Contains("summon_id=legen&type=1", h.ServerLog.ToString());
 
 			h.NoReply("Summon");
-			strOut = h.Run("SceneSummon", "frames 3\nclick " + Ui + "summon_legendrary/bt_summon_legendrary\nframes 3\nshow messageBox(Clone)");
+			strOut = h.Run("SceneSummon", "frames 3\nclick " + Ui + "summon_legendrary/bt_summon_legendrary\nframes 3\nshow messageBox(Clone)\nshow SceneSummon/SummonResultUI");
 			Assert.Contains("text_desc: Cannot reach the server.", strOut);
-			Assert.DoesNotContain("SummonResultUI/hero_1", strOut);
+			Assert.Contains("SceneSummon/SummonResultUI (hidden)", strOut);
 		}
 	}
 
@@ -67,10 +67,10 @@ public class SummonUnderWorldTests
 		{
 			// The save holds one silver key, no golden key and 120 diamonds.
 			string strOut = OpenGate(h, "\"mode\": 1, \"opened\": false, \"error_code\": 0", "\"enable\": true, \"diamond_use\": 50",
-				"show messageBoxCancel(Clone)\nclick messageBoxCancel(Clone)/bt_ok\nframes 3");
+				"show messageBoxCancel(Clone)\nclick messageBoxCancel(Clone)/bt_ok\nframes 3\nshow " + Box);
 			Assert.Contains("text_header: Silver key", strOut);
 			Assert.Contains("area_id=a1&confirm=1", h.ServerLog.ToString());
-			Assert.DoesNotContain(Box, strOut);
+			Assert.Contains(Box + " (absent)", strOut);
 
 			strOut = OpenGate(h, "\"mode\": 2, \"opened\": false, \"error_code\": 0", "\"enable\": true, \"diamond_use\": 50",
 				"show messageBoxCancel(Clone)\nclick messageBoxCancel(Clone)/bt_ok\nframes 3");
@@ -85,9 +85,9 @@ public class SummonUnderWorldTests
 			strOut = OpenGate(h, "\"mode\": 2, \"opened\": false, \"error_code\": 0", "\"enable\": false, \"diamond_use\": 50", "show messageBox(Clone)");
 			Assert.Contains("text_header: No golden key", strOut);
 
-			strOut = OpenGate(h, "\"mode\": 2, \"opened\": true, \"error_code\": 1", "\"enable\": true, \"diamond_use\": 50", "show messageBoxCancel(Clone)");
+			strOut = OpenGate(h, "\"mode\": 2, \"opened\": true, \"error_code\": 1", "\"enable\": true, \"diamond_use\": 50", "show messageBoxCancel(Clone)\nshow " + Box);
 			Assert.Contains("text_header: Not enough diamonds", strOut);
-			Assert.DoesNotContain(Box, strOut);
+			Assert.Contains(Box + " (absent)", strOut);
 
 			strOut = OpenGate(h, "\"mode\": 2, \"opened\": true, \"error_code\": 0", "\"enable\": true, \"diamond_use\": 50", "show " + Box + "/DLG/text_time");
 			Assert.Contains(Box + "/DLG/text_time/text_timecount:", strOut);

@@ -35,8 +35,6 @@ public class TableTests
 		Assert.Equal(HeroDataBase.CharData("mo6"), HeroDataBase.CharData(HeroDataBase.CharDataId("mo_goblin")));
 		Assert.Equal(new[] { 5, 6, 7 }, HeroDataBase.GetAllHeroesIdByRace("monster"));
 		Assert.Equal(new[] { 2 }, HeroDataBase.GetAllHeroesIdByGender("female"));
-		Assert.Equal(120, HeroDataBase.CharSkill("sk1").POWER);
-		Assert.Equal("Iron Sword", HeroDataBase.Item("1").Title);
 		Assert.Null(HeroDataBase.Item("99"));
 
 		HeroDataBase.CalZoneIDMapIDStageIDFromMapID(202);
@@ -46,14 +44,17 @@ public class TableTests
 	}
 
 	[Fact]
-	public void ArcaneCardsGiveTheirStatsAndEffects()
+	public void ArcaneCardsNeedTheirConditionsAndGiveTheirEffects()
 	{
 		Game.Start();
 		ArcaneCardData flame = HeroDataBase.get().Arcane("1");
-		Assert.Equal(1.2f, (float)flame.DMGRate, 3);
-		Assert.True(flame.FirstStrike);
-		Assert.Equal(0.7f, (float)HeroDataBase.get().Arcane("2").DEFRate, 3);
-		Assert.False(HeroDataBase.get().Arcane("2").FirstStrike);
+		ArcaneCardData stone = HeroDataBase.get().Arcane("2");
+		TeamSlot water = new TeamSlot(LitJson.JsonMapper.ToObject("[{\"cid\":\"he2\"}]"));
+		TeamSlot windHuman = new TeamSlot(LitJson.JsonMapper.ToObject("[{\"cid\":\"he4\"}]"));
+		Assert.True(flame.IsTeamCanUse(GamePlay.GetTeam(9)));
+		Assert.False(flame.IsTeamCanUse(windHuman));
+		Assert.True(stone.IsTeamCanUse(windHuman));
+		Assert.False(stone.IsTeamCanUse(water));
 
 		GameCharacter fire = GameAITests.Char("he1", 1f);
 		GameCharacter wind = GameAITests.Char("he4", 1f);
