@@ -5,7 +5,9 @@
 //                         IPointerClickHandler)
 //   key <KeyCode>         a key press
 //   set <path> <value>    an InputField's text, or a Toggle on/off (true/false)
-//   send <path> <method> [arg]   a message to the object's scripts, as a scene's button does
+//   send <path> <method> [arg]   a message to the object's scripts, as a scene's button does;
+//                         with several args, the scripts' method of that many parameters, as a
+//                         scene's tab calls it
 //   frames <n>            runs n frames
 //   show <path>           prints the object and those under it, each with its texts, and
 //                         (hidden) for one that is not active; "<path> (absent)" where the scene
@@ -19,6 +21,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -44,6 +47,9 @@ static class Program
 			// The test hero picker's scene holds the picker panel below its root.
 			if (t == typeof(SceneSelectHeroForTest))
 				go.transform.Find("Canvas/char_select").gameObject.AddComponent<CharSelectionForTest>();
+			// The shop scene holds the buy list, whose kind its tabs switch.
+			if (t == typeof(SceneShop))
+				go.transform.Find("ShopBuyList").gameObject.AddComponent<ShopBuyList>();
 		};
 		// The prefab facts that the code relies on without looking them up: the guild upgrade
 		// dialog's bottom bar holds its three tab buttons, and an underworld row its row script.
@@ -69,7 +75,7 @@ static class Program
 				case "click": Click(w.Length > 1 ? Lookup(strPath) : null); break;
 				case "key": Input.PressKey(Enum.Parse<KeyCode>(w[1], true)); break;
 				case "set": Set(Lookup(w[1]), w.Length > 2 ? string.Join(" ", w.Skip(2)) : string.Empty); break;
-				case "send": Lookup(w[1]).SendMessage(w[2], w.Length > 3 ? w[3] : null); break;
+				case "send": Send(Lookup(w[1]), w[2], w.Length > 3 ? w[3].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0]); break;
 				default: Console.WriteLine("unknown command: " + w[0]); continue;
 			}
 			Frames(1);
@@ -161,6 +167,21 @@ static class Program
 		go.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
 		foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>())
 			h.OnPointerClick(new PointerEventData(null));
+	}
+
+	static void Send(GameObject go, string strMethod, string[] args)
+	{
+		if (args.Length < 2)
+		{
+			go.SendMessage(strMethod, args.Length > 0 ? args[0] : null);
+			return;
+		}
+		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+			foreach (MethodInfo mi in mb.GetType().GetMethods().Where(m => m.Name == strMethod && m.GetParameters().Length == args.Length))
+			{
+				mi.Invoke(mb, mi.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray());
+				return;
+			}
 	}
 
 	static void Set(GameObject go, string strValue)

@@ -127,6 +127,17 @@ public class GameUtil
 		gd = go.GetComponent<DialogBuy>();
 	}
 
+	/// <summary>
+	/// Empties the texts of the children of t whose names start with strPrefix: the rows of a
+	/// list about to be drawn again.
+	/// </summary>
+	public static void ClearTexts(Transform t, string strPrefix)
+	{
+		foreach (Transform c in t)
+			if (c.name.StartsWith(strPrefix))
+				c.GetComponent<TypogenicText>().Text = string.Empty;
+	}
+
 	public static void ChangeLayers(int nLayer, GameObject go)
 	{
 		go.layer = nLayer;

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Buff tab of the guild upgrade dialog: lists the guild's buffs from its "buff" JSON, one
-/// "text_buff_N" line each. The buffs are only shown here, so there is never a change to save and
+/// "text_buff_N" line each, its name and value. The buffs are only shown here, so there is never a change to save and
 /// SaveBuffChangeAndClose goes straight on to its callback.
 /// </summary>
 public class GuildBuffBox : MonoBehaviour
@@ -23,8 +23,9 @@ public class GuildBuffBox : MonoBehaviour
 		m_jsBuff = jsBuff;
 		m_acGuildInfoCB = acGuildInfoCB;
 		int nCount = (m_jsBuff != null && m_jsBuff.IsArray) ? m_jsBuff.Count : 0;
+		GameUtil.ClearTexts(transform, "text_buff_");
 		for (int i = 0; i < nCount; i++)
-			transform.Find("text_buff_" + (i + 1)).GetComponent<TypogenicText>().Text = m_jsBuff[i].ToJson();
+			transform.Find("text_buff_" + (i + 1)).GetComponent<TypogenicText>().Text = m_jsBuff[i]["name"] + " " + m_jsBuff[i]["value"];
 	}
 
 	public void SaveBuffChangeAndClose(Action acDone)

@@ -16,6 +16,7 @@ public class GuildMaterialBox : MonoBehaviour
 		m_nGuildId = nGuildId;
 		m_acGuildInfoInvCB = acGuildInfoInvCB;
 		transform.Find("text_slot").GetComponent<TypogenicText>().Text = inv.getNumItmSlotUse() + "/" + inv.getNumItmSlotMax();
+		GameUtil.ClearTexts(transform, "text_item_");
 		int i = 0;
 		foreach (GuildItemSlot slot in inv.GetGuildInventoryList())
 		{

@@ -54,16 +54,17 @@ public class GuildTests
 	{
 		using (Host h = new Host())
 		{
-			string strOut = h.Run("SceneGuild", "frames 5\nclick " + Info + "/bt_upgrade\nframes 4\nshow " + Upgrade + "\nclick " + Upgrade + "/upgrade_info/bt_upgrade\nframes 4\n"
+			string strOut = h.Run("SceneGuild", "frames 5\nclick " + Info + "/bt_upgrade\nframes 4\nclick " + Upgrade + "/bottom_bar/bt_material\nshow " + Upgrade + "\nclick " + Upgrade + "/upgrade_info/bt_upgrade\nframes 4\n"
 				+ "click " + Upgrade + "/bottom_bar/bt_material\nshow " + Upgrade + "/dialog_material\nclick " + Upgrade + "/bottom_bar/bt_upkeep\nshow " + Upgrade + "/dialog_upkeep\n"
 				+ "click " + Upgrade + "/bt_close\nframes 4\nshow " + Info + "/text_guild_lv");
 			Assert.Contains("img_mat_1/text_num: 3/2", strOut);
 			Assert.Contains("img_mat_2/text_num: 11/10", strOut);
 			Assert.Contains("img_mat_3 (hidden)", strOut);
-			Assert.Contains("dialog_buff/text_buff_1: {\"name\":\"atk\",\"value\":5}", strOut);
+			Assert.Contains("dialog_buff/text_buff_1 (hidden): atk 5", strOut);
 			Assert.Matches("text_time: Upkeep in \\d+ days", strOut);
 			Assert.Contains("UpgradeGuild token=tok-local-1&guild_id=12", h.ServerLog.ToString());
 			Assert.Contains("dialog_material/text_item_1: Iron Ore X 1", strOut);
+			Assert.DoesNotContain("dialog_material/text_item_2:", strOut.Substring(strOut.LastIndexOf("dialog_material/text_item_1:")));
 			Assert.Contains("dialog_upkeep/img_mat_1/text_num: 1/4", strOut);
 			Assert.Contains(Info + "/text_guild_lv: Lv. 2", strOut);
 		}

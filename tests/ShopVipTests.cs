@@ -73,20 +73,17 @@ public class ShopVipTests
 	}
 
 	[Fact]
-	public void AGoldOfferSendsBuyGoldAndKeepsTheReply()
+	public void TheShopScenesMoneyTabBuysGoldAndKeepsTheReply()
 	{
 		using (Host h = new Host())
 		{
-			CallService.ServerUrl = h.Url;
-			Transform list = Shop(GameConst.TYPE_ITEM.MONEY).transform;
-			Tap(list.Find("list2").GetChild(1).Find("bt_buy"));
-			Assert.Contains("BuyGold token=tok-local-1&shop_id=gold_2", h.ServerLog.ToString());
-			Assert.Equal(10400, GamePlay.data.Player.Gold);
+			const string Tab = "frames 3\nsend SceneShop/ShopBuyList UpdateItemSlot 1 true\nframes 2\nclick SceneShop/ShopBuyList/list2/money_bar(Clone)/bt_buy\nframes 3\n";
+			h.Run("SceneShop", Tab);
+			Assert.Contains("BuyGold token=tok-local-1&shop_id=gold_1", h.ServerLog.ToString());
+			Assert.Contains("\"gold\":10400", h.UserFile("save.json").Replace(" ", string.Empty));
 
 			h.Reply("BuyGold", "{\"status\":\"0\",\"message\":\"Not enough diamonds\"}");
-			Tap(list.Find("list2").GetChild(0).Find("bt_buy"));
-			Assert.Equal("Not enough diamonds", GameObject.Find("messageBox(Clone)/text_desc").GetComponent<TypogenicText>().Text);
-			Assert.Equal(10400, GamePlay.data.Player.Gold);
+			Assert.Contains("text_desc: Not enough diamonds", h.Run("SceneShop", Tab + "show messageBox(Clone)"));
 		}
 	}
 

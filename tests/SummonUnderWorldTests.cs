@@ -21,6 +21,9 @@ public class SummonUnderWorldTests
 			Assert.Contains("SummonResultUI/hero_1/text_name: Healer", strOut);
 			Assert.Contains("SummonResultUI/hero_3/text_name: Knight", strOut);
 
+			strOut = h.Run("SceneSummon", "frames 3\nclick " + Ui + "Button Stone/bt_stone_4\nframes 3\nshow " + Ui + "Button Summon/bt_summon");
+			Assert.Contains("bt_summon/text_price: 100", strOut);
+
 			h.Run("SceneSummon", "frames 3\nclick " + Ui + "summon_freedraw/bt_summon_freedraw\nframes 3");
 			h.Run("SceneSummon", "frames 3\nclick " + Ui + "summon_legendrary/bt_summon_legendrary\nframes 3");
 			Assert.Contains("summon_id=free&type=2", h.ServerLog.ToString());
