@@ -52,10 +52,14 @@ static class Program
 				go.transform.Find("ShopBuyList").gameObject.AddComponent<ShopBuyList>();
 		};
 		// The prefab facts that the code relies on without looking them up: the guild upgrade
-		// dialog's bottom bar holds its three tab buttons, and an underworld row its row script.
+		// dialog's bottom bar holds its three tab buttons, an underworld row its row script, and
+		// the arena's rival rows their own avatars.
 		foreach (string strTab in new[] { "bt_buff", "bt_material", "bt_upkeep" })
 			((GameObject)Resources.Load("UI/guild/dialog_guild_upgrade")).transform.Find("DLG/bottom_bar/" + strTab);
 		((GameObject)Resources.Load("UI/underworld/UnderWorldBar")).AddComponent<UnderWorldListItem>();
+		// The rivals' rows show their own pictures: their icons' avatars are not the player's.
+		foreach (string strRow in new[] { "ArenaMatchingBar", "ArenaHistoryBar", "ArenaRankBarWeek", "ArenaRankBarLegend" })
+			((GameObject)Resources.Load("UI/arena/" + strRow)).transform.Find("player_info/icon").gameObject.AddComponent<UserAvatar>().m_bShowSelf = false;
 		Animator.played += (anim, strState) => { if (strState == "dialogOut") s_listEndDialog.Add(anim.gameObject); };
 		SceneManager.LoadScene(args.Length > 0 ? args[0] : "SceneSplash");
 		Frames(1);

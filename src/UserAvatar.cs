@@ -2,12 +2,14 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Shows a bundled face sprite chosen by avatar id 1 to 6, or a Facebook profile picture for id 0.
+/// Shows a bundled face sprite chosen by avatar id 1 to 6, or the player's profile picture for id 0
+/// from the picture server (setting AVATAR_HOST).
 /// Either one is fitted to a w by h frame.
 /// </summary>
 public class UserAvatar : GameListItem 
 {
     public string strUrl = string.Empty;
+    static string s_strPicHost = System.Environment.GetEnvironmentVariable("AVATAR_HOST") ?? "http://127.0.0.1:8642/";
     /// <summary>
     /// With a 352 by 259 frame, every sprite is scaled so its width spans w/100 = 3.52 units.
     /// </summary>
@@ -249,7 +251,7 @@ public class UserAvatar : GameListItem
     }
     IEnumerator LoadPic()
     {
-        string strPicPath = "https://graph.facebook.com/" + strUrl + "/picture?type=large";
+        string strPicPath = s_strPicHost + strUrl + "/picture?type=large";
         string Link = System.Uri.EscapeUriString(strPicPath);
         bool bCachFile = false;
         // A cached copy in persistentDataPath is read instead of the network. Only network

@@ -109,6 +109,20 @@ public class FriendChatTests
 	}
 
 	[Fact]
+	public void APictureTheServerLacksLeavesThePlaceholderAndCachesNothing()
+	{
+		using (Host h = new Host())
+		{
+			Directory.CreateDirectory(Path.Combine(h.Dir, "user"));
+			File.WriteAllText(Path.Combine(h.Dir, "user", "save.json"), File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Data", "save.json"))
+				.Replace("\"avatar_id\": 2", "\"avatar_id\": 0").Replace("\"fbid\": \"\"", "\"fbid\": \"f9\""));
+			h.Run("UserAvatar", "frames 5");
+			Assert.Contains("f9/picture", h.ServerLog.ToString());
+			Assert.False(Directory.Exists(Path.Combine(h.Dir, "user", "avatar_cached")));
+		}
+	}
+
+	[Fact]
 	public void TheTestPickerStoresTheHeroEnemyAndLevelsForSceneBattleS()
 	{
 		using (Host h = new Host())

@@ -67,6 +67,7 @@ public sealed class Host : IDisposable
 		};
 		psi.Environment["GAME_DATA_PATH"] = Path.Combine(Dir, "user");
 		psi.Environment["GAME_SERVER"] = Url;
+		psi.Environment["AVATAR_HOST"] = Url;
 		psi.Environment["CHAT_HOST"] = strChatHost ?? "http://127.0.0.1:" + FreePort() + "/";
 		using (Process p = Process.Start(psi))
 		{

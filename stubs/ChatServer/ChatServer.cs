@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
@@ -34,7 +35,7 @@ public static class ChatServer
 			if (strAction != "hear")
 				lock (log)
 					log.WriteLine("chat " + strAction + " " + string.Join("&", form.Select(kv => kv.Key + "=" + kv.Value)));
-			return reply == null ? (404, "{}") : (200, reply.ToJsonString());
+			return reply == null ? (404, Encoding.UTF8.GetBytes("{}")) : (200, Encoding.UTF8.GetBytes(reply.ToJsonString()));
 		});
 	}
 

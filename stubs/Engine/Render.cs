@@ -186,14 +186,17 @@ namespace UnityEngine
 	}
 
 	/// <summary>Downloads a file:// address or a file path at once; the network is not reached here, so an http address ends with an error.</summary>
+	/// <summary>Reads a file:// address, or gets an http one on a worker; never done on the frame it is made.</summary>
 	public class WWW : IDisposable
 	{
+		readonly int m_nFrame = Loop.FrameCount;
+		readonly System.Threading.Tasks.Task m_task;
 		public string url { get; private set; }
-		public bool isDone { get { return true; } }
+		public bool isDone { get { return Loop.FrameCount > m_nFrame && (m_task == null || m_task.IsCompleted); } }
 		public string error { get; private set; }
 		public byte[] bytes { get; private set; } = new byte[0];
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-		public float progress { get { return 1f; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
 		public AssetBundle assetBundle { get; set; }
 		public Texture2D texture
 		{
@@ -208,6 +211,16 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			this.url = url;
+			if (url.StartsWith("http"))
+			{
+				m_task = UnityEngine.Networking.UnityWebRequest.Run(async () =>
+				{
+					System.Net.Http.HttpResponseMessage r = await UnityEngine.Networking.UnityWebRequest.s_client.GetAsync(url);
+					bytes = await r.Content.ReadAsByteArrayAsync();
+					if (!r.IsSuccessStatusCode) error = "HTTP " + (int)r.StatusCode;
+				}, e => error = e.Message);
+				return;
+			}
 			string path = url.StartsWith("file://") ? Uri.UnescapeDataString(url.Substring(7)).TrimStart('/') : null;
 			if (path != null && !Path.IsPathRooted(path)) path = "/" + path;
 			if (path != null && File.Exists(path)) bytes = File.ReadAllBytes(path);
@@ -224,17 +237,18 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-	/// <summary>Posts a form over HTTP on a worker; isDone once the answer (or the failure) is in.</summary>
+	/// <summary>Posts a form over HTTP on a worker; isDone once the answer (or the failure) is in, and not on the frame it is sent.</summary>
 	public class UnityWebRequest : IDisposable
 	{
-		static readonly System.Net.Http.HttpClient s_client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		internal static readonly System.Net.Http.HttpClient s_client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly string m_strUrl;
 		readonly System.Collections.Generic.Dictionary<string, string> m_form;
 		System.Threading.Tasks.Task m_task;
+		int m_nFrame;
 		public DownloadHandler downloadHandler { get; } = new DownloadHandler();
 		public string error { get; private set; }
 		public long responseCode { get; private set; }
-		public bool isDone { get { return m_task != null && m_task.IsCompleted; } }
+		public bool isDone { get { return m_task != null && m_task.IsCompleted && Loop.FrameCount > m_nFrame; } }
 		public string url { get { return m_strUrl; } }
 		UnityWebRequest(string url, System.Collections.Generic.Dictionary<string, string> form) { m_strUrl = url; m_form = form; }
 		public static UnityWebRequest Post(string url, WWWForm form) { return new UnityWebRequest(url, form.m_fields); }
@@ -242,25 +256,35 @@ namespace UnityEngine.Networking
 		static int s_nPending;
 		/// <summary>Requests sent and not yet answered; the host waits for them between frames.</summary>
 		public static int Pending { get { return s_nPending; } }
+
+		/// <summary>
+		/// Runs a request's work on a worker, counted in Pending until it shows as done, so a frame
+		/// after the host's wait sees it done; a failure goes to onError.
+		/// </summary>
+		internal static System.Threading.Tasks.Task Run(Func<System.Threading.Tasks.Task> work, Action<Exception> onError)
+		{
+			System.Threading.Interlocked.Increment(ref s_nPending);
+			System.Threading.Tasks.Task task = System.Threading.Tasks.Task.Run(async () =>
+			{
+				try { await work(); }
+				catch (Exception e) { onError(e); }
+			});
+			task.ContinueWith(t => System.Threading.Interlocked.Decrement(ref s_nPending), System.Threading.Tasks.TaskContinuationOptions.ExecuteSynchronously);
+			return task;
+		}
+
 		public AsyncOperation SendWebRequest()
 		{
-			WebOperation op = new WebOperation(this);
-			System.Threading.Interlocked.Increment(ref s_nPending);
-			m_task = System.Threading.Tasks.Task.Run(async () =>
+			m_nFrame = Loop.FrameCount;
+			m_task = Run(async () =>
 			{
-				try
-				{
-					System.Net.Http.HttpResponseMessage r = m_form == null ? await s_client.GetAsync(m_strUrl)
-						: await s_client.PostAsync(m_strUrl, new System.Net.Http.FormUrlEncodedContent(m_form));
-					responseCode = (long)r.StatusCode;
-					downloadHandler.text = await r.Content.ReadAsStringAsync();
-					if (!r.IsSuccessStatusCode) error = "HTTP " + responseCode;
-				}
-				catch (Exception e) { error = e.Message; }
-			});
-			// Counted down once the task shows as done, so a frame after the wait sees isDone.
-			m_task.ContinueWith(t => System.Threading.Interlocked.Decrement(ref s_nPending), System.Threading.Tasks.TaskContinuationOptions.ExecuteSynchronously);
-			return op;
+				System.Net.Http.HttpResponseMessage r = m_form == null ? await s_client.GetAsync(m_strUrl)
+					: await s_client.PostAsync(m_strUrl, new System.Net.Http.FormUrlEncodedContent(m_form));
+				responseCode = (long)r.StatusCode;
+				downloadHandler.text = await r.Content.ReadAsStringAsync();
+				if (!r.IsSuccessStatusCode) error = "HTTP " + responseCode;
+			}, e => error = e.Message);
+			return new WebOperation(this);
 		}
 		public void Dispose() { }
 		class WebOperation : AsyncOperation

@@ -1,17 +1,16 @@
 // Part of the server stand-ins (game and chat): an HTTP server on this machine that hands each
-// POST's action (the path) and form parameters to the stand-in's answer and sends back its
-// status and JSON.
+// request's action (the path) and form parameters to the stand-in's answer and sends back its
+// status and body.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text;
 using System.Threading.Tasks;
 
 public static class Listener
 {
-	public static HttpListener Start(int nPort, Func<string, Dictionary<string, string>, (int, string)> answer)
+	public static HttpListener Start(int nPort, Func<string, Dictionary<string, string>, (int, byte[])> answer)
 	{
 		HttpListener listener = new HttpListener();
 		listener.Prefixes.Add("http://127.0.0.1:" + nPort + "/");
@@ -24,10 +23,8 @@ public static class Listener
 				catch (Exception) { return; }
 				Dictionary<string, string> form = new StreamReader(ctx.Request.InputStream).ReadToEnd().Split('&', StringSplitOptions.RemoveEmptyEntries)
 					.Select(kv => kv.Split('=', 2)).ToDictionary(kv => WebUtility.UrlDecode(kv[0]), kv => kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : string.Empty);
-				(int nStatus, string strJson) = answer(ctx.Request.Url.AbsolutePath.Trim('/'), form);
-				byte[] bytes = Encoding.UTF8.GetBytes(strJson);
+				(int nStatus, byte[] bytes) = answer(ctx.Request.Url.AbsolutePath.Trim('/'), form);
 				ctx.Response.StatusCode = nStatus;
-				ctx.Response.ContentType = "application/json";
 				ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
 				ctx.Response.Close();
 			}
