@@ -47,6 +47,13 @@ static class Program
 			// The test hero picker's scene holds the picker panel below its root.
 			if (t == typeof(SceneSelectHeroForTest))
 				go.transform.Find("Canvas/char_select").gameObject.AddComponent<CharSelectionForTest>();
+			// The arena's and the underworld's chat button holds the chat bar, with its newest line.
+			if (t == typeof(SceneArena) || t == typeof(SceneUnderWorld))
+			{
+				Transform tChat = go.transform.Find("PlayerConsole/bt_chat");
+				tChat.Find("chat_item").gameObject.AddComponent<ChatUIListItem>();
+				tChat.gameObject.AddComponent<ChatButtonBar>();
+			}
 			// The shop scene holds the buy list, whose kind its tabs switch.
 			if (t == typeof(SceneShop))
 				go.transform.Find("ShopBuyList").gameObject.AddComponent<ShopBuyList>();

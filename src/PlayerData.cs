@@ -26,6 +26,7 @@ public class PlayerData
 	public int VIPPOINT;
 	public string StrToken = string.Empty;
 	public string OffenceTaunt = string.Empty;
+	public int MyGuildId;
 	public int MyGuildPos;
 	public int MyGuildPoint;
 	public int MyGuildCheckinTime;
@@ -127,6 +128,8 @@ public class PlayerData
 
 	public void UpdateMyGuildInfo(JsonData js)
 	{
+		if (GameUtil.JsonDataContainsKey(js, "guild_id"))
+			MyGuildId = int.Parse(js["guild_id"].ToString());
 		MyGuildPos = GameUtil.JsonDataContainsKey(js, "pos") ? int.Parse(js["pos"].ToString()) : 0;
 		MyGuildPoint = GameUtil.JsonDataContainsKey(js, "point") ? int.Parse(js["point"].ToString()) : 0;
 		MyGuildCheckinTime = GameUtil.JsonDataContainsKey(js, "checkin_time") ? int.Parse(js["checkin_time"].ToString()) : 0;
@@ -134,6 +137,7 @@ public class PlayerData
 
 	public void ResetMyGuildInfo()
 	{
+		MyGuildId = 0;
 		MyGuildPos = 0;
 		MyGuildPoint = 0;
 		MyGuildCheckinTime = 0;

@@ -7,9 +7,9 @@ using UnityEngine.Networking;
 
 /// <summary>
 /// The game's link to the chat server at url, over HTTP: StartConnect lists the rooms
-/// (myonroomload), joinroom takes a room's messages (myonroomjoined with the newest), and every
-/// POLL_TIME seconds the messages newer than the last one heard, of the joined room and of the
-/// player's guild room, come in (myOnhearSomething). It keeps the newest public and guild
+/// (myonroomload) and takes the player's guild room's messages, joinroom takes a room's messages
+/// (each: myonroomjoined with the newest), and every POLL_TIME seconds the messages newer than the
+/// last one heard, of the joined room and of the player's guild room, come in (myOnhearSomething). It keeps the newest public and guild
 /// message; a guild message heard sets m_bGuildMsgNoti.
 /// </summary>
 public class socketmanager : MonoBehaviour
@@ -39,6 +39,7 @@ public class socketmanager : MonoBehaviour
 			return;
 		Obj.m_bConnected = true;
 		Obj.StartCoroutine(Obj.Post("rooms", null, Obj.OnRooms));
+		Obj.StartCoroutine(Obj.Post("join", Form("room_id", GamePlay.data.Player.MyGuildId), Obj.OnJoined));
 		Obj.StartCoroutine(Obj.Poll());
 	}
 
@@ -72,7 +73,7 @@ public class socketmanager : MonoBehaviour
 		while (true)
 		{
 			yield return new WaitForSeconds(POLL_TIME);
-			WWWForm form = Form("after", m_nLastMsgId, "room_id", lastid, "guild_id", GuildJoinedDialog.m_nGuildId);
+			WWWForm form = Form("after", m_nLastMsgId, "room_id", lastid, "guild_id", GamePlay.data.Player.MyGuildId);
 			yield return Post("hear", form, OnHeard);
 		}
 	}

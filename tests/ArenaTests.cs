@@ -72,6 +72,24 @@ public class ArenaTests
 	}
 
 	[Fact]
+	public void ANewTitleIsSaidInTheArenaRoomAndTheChatBarFollowsItsTabs()
+	{
+		int nPort = Host.FreePort();
+		System.IO.StringWriter chatLog = new System.IO.StringWriter();
+		System.Net.HttpListener chat = ChatServer.Start(System.IO.Path.Combine(System.AppContext.BaseDirectory, "../../../../stubs/ChatServer/data"), nPort, chatLog);
+		using (Host h = new Host())
+		{
+			h.Reply("ArenaRank", System.IO.File.ReadAllText(System.IO.Path.Combine(h.Dir, "replies", "ArenaRank.json")).Replace("\"new_alias\": 0", "\"new_alias\": 3"));
+			string strOut = h.Run("SceneArena", "frames 5\nshow SceneArena/PlayerConsole/bt_chat/chat_item\nclick SceneArena/PlayerConsole/bt_chat\nframes 2\n"
+				+ "click SceneArena/ChatBox/bt_guild\nframes 2\nshow SceneArena/PlayerConsole/bt_chat/chat_item", "http://127.0.0.1:" + nPort + "/");
+			chat.Stop();
+			Assert.Contains("chat say room_type=arena&msg=3&data=feed1,2,12,3", chatLog.ToString());
+			Assert.Contains("chat_item/text_msg: Gold stone drops are up", strOut);
+			Assert.Contains("chat_item/text_msg: Check in today, guild!", strOut);
+		}
+	}
+
+	[Fact]
 	public void TheRanksTokenOutlastsASaveMerge()
 	{
 		using (Host h = new Host())

@@ -53,7 +53,6 @@ public class FriendChatTests
 		{
 			Game.Start();
 			GameVersion.version.chat_host = strUrl;
-			GuildJoinedDialog.m_nGuildId = 7;
 			GameObject bar = new GameObject("chat_bar");
 			ChatUIListItem show = new GameObject("chat_item").AddComponent<ChatUIListItem>();
 			show.transform.SetParent(bar.transform);
