@@ -82,8 +82,8 @@ public class GamePlay
 	}
 
 	/// <summary>
-	/// Merges the keys of jsDat into the save over the player's current token, rebuilds the player and the teams from it, and
-	/// writes it to the save file when bSave is set.
+	/// Merges the keys of jsDat into the save over the player's current token, rebuilds the player
+	/// and the teams from it, and writes it to the save file when bSave is set.
 	/// </summary>
 	public void UpdateGameSave(JsonData jsDat, bool bSave = false)
 	{

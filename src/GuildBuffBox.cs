@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Buff tab of the guild upgrade dialog: lists the guild's buffs from its "buff" JSON, one
-/// "text_buff_N" line each, its name and value. The buffs are only shown here, so there is never a change to save and
-/// SaveBuffChangeAndClose goes straight on to its callback.
+/// "text_buff_N" line each, its name and value. The buffs are only shown here, so there is never a
+/// change to save and SaveBuffChangeAndClose goes straight on to its callback.
 /// </summary>
 public class GuildBuffBox : MonoBehaviour
 {

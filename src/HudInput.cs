@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Button of the HUD: the engine's mouse messages on this object call the mouse-up callback while
-/// m_bEnable is on, and no locking box outside it is open. Up is set for the frame of a mouse up, read in Update and cleared after it.
+/// m_bEnable is on and no locking box outside it is open. Up is set for the frame of a mouse up,
+/// read in Update and cleared after it.
 /// </summary>
 public class HudInput : MonoBehaviour
 {
