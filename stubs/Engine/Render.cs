@@ -185,7 +185,6 @@ namespace UnityEngine
 		public void Unload(bool all) { }
 	}
 
-	/// <summary>Downloads a file:// address or a file path at once; the network is not reached here, so an http address ends with an error.</summary>
 	/// <summary>Reads a file:// address, or gets an http one on a worker; never done on the frame it is made.</summary>
 	public class WWW : IDisposable
 	{
