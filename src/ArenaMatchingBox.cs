@@ -133,13 +133,11 @@ public class ArenaMatchingBox : GameListView
 
         for (int i = 0; i < m_btType.Length; i++)
         {
-            // A click on the tab already shown is ignored. A click on the other tab sets m_nType,
-            // recolours the buttons and requests that tab's data.
+            // A click on the tab already shown is ignored. A click on the other tab requests that
+            // tab's data; m_nType and the buttons follow once its rows arrive.
             if (m_btType[i].Up && m_nType != i)
             {
-                m_nType = i;
-                UpdateButtonType();
-                if (m_nType == 0)
+                if (i == 0)
                     CallService.Use(this).Matching(CBGetMatchingDone);
                 else
                     CallService.Use(this).ArenaHistory(CBGetHistoryDone);
@@ -199,6 +197,8 @@ public class ArenaMatchingBox : GameListView
 
     public void UpdateItemSlot_Matching()
     {
+        m_nType = 0;
+        UpdateButtonType();
         m_jsData = m_jsMatching["rival_team"];
         m_nDataCount = m_jsData.Count;
         m_nNumColInRow = 1;
@@ -208,6 +208,8 @@ public class ArenaMatchingBox : GameListView
 
     public void UpdateItemSlot_History()
     {
+        m_nType = 1;
+        UpdateButtonType();
         m_jsData = m_jsArenaHistory;
         m_nDataCount = m_jsData.Count;
         m_nNumColInRow = 1;

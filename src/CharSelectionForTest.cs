@@ -31,6 +31,7 @@ public class CharSelectionForTest : MonoBehaviour
         {
             int nId = i;
             m_btHero[i] = transform.Find("hero_group/bt_"+i).GetComponent<Button>();
+            m_btHero[i].onClick.RemoveAllListeners();
             m_btHero[i].onClick.AddListener(()=> { OnHeroButton(nId); });
         }
         // Reopening in the same mode keeps the current list and page. Only a mode change rebuilds
@@ -111,7 +112,7 @@ public class CharSelectionForTest : MonoBehaviour
         {
             m_nPage++;
             if (m_nPage >= m_nMaxPage)
-                m_nPage = m_nMaxPage - 1;
+                m_nPage = Mathf.Max(m_nMaxPage - 1, 0);
             UpdateHeroPage();
         }
         else if (nId < 0)

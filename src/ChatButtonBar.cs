@@ -41,6 +41,8 @@ public class ChatButtonBar : MonoBehaviour
 
     private void Update()
     {
+        if (m_gGuildChatNoti == null)
+            return;
         // The guild notice dot shows only in public mode. In any other mode it is hidden and the
         // flag is cleared.
         if (ChatBox.s_nRoomTypeMode == 0)
@@ -122,8 +124,8 @@ public class ChatButtonBar : MonoBehaviour
     private void OnDestroy()
     {
         // This matches the early return in Start, where nothing was subscribed. Otherwise the
-        // handlers are removed so the longer-lived socketmanager stops calling into a destroyed
-        // bar.
+        // handlers are removed so the longer-lived socketmanager and ChatBox stop calling into a
+        // destroyed bar.
         if (!ABLoader.IsReady())
             return;
         if (socketmanager.Obj != null)
@@ -132,5 +134,6 @@ public class ChatButtonBar : MonoBehaviour
             socketmanager.Obj.myonroomjoined -= OnJoinRoom;
             socketmanager.Obj.myOnhearSomething -= OnHear;
         }
+        ChatBox.CBUpdateRoomLatest -= UpdateRoomLatest;
     }
 }

@@ -99,9 +99,9 @@ public class GameAI
             {
                 if (m_listSkillCondition[i].IsInCondition(m_self))
                 {
-                    nCommand = m_listSkillCondition[i].SKILLID;
                     if (!m_self.chStat.IsSilent())
                     {
+                        nCommand = m_listSkillCondition[i].SKILLID;
                         // Clears the hurt and heal flags so the same trigger cannot fire again
                         // next turn. Turn counters are kept.
                         m_self.m_BattleKnowledge.UseCondition();

@@ -468,7 +468,9 @@ public class GuildUpgradeDialog : MonoBehaviour
     void CBChangeTabAfterSave()
     {
         UpdateButtonTypeSelected();
-        UpdateDlg(m_nType);        
+        // Before the first guild info arrives, its redraw shows the chosen tab.
+        if (m_jsGuildInfo != null)
+            UpdateDlg(m_nType);        
     }
 
     /// <summary>

@@ -91,11 +91,11 @@ public class SceneArena : MonoBehaviour
 		if(ABLoader.IsReady() == false) return;
 		
 		// With Unity's overloaded null check, a destroyed popup compares equal to null; this test
-		// needs the rank popup still alive, no team page, no box, no energy display and no request
-		// in progress.
+		// needs the rank popup gone, no team page, no box, no energy display and no request in
+		// progress.
 		if(m_charListArena.IsShow() == false && 
 			m_ArenaBox == null && 
-			m_ArenaRankShowBox != null && 
+			m_ArenaRankShowBox == null && 
 			m_gEnShow == null && 
 			CallService.Use(null).IsLoading() == false)
 		{

@@ -401,6 +401,10 @@ public class ArenaHistoryBar : GameListItem
 		{
 			component.characterSize = fTextStartSize * 0.9f;
 		}
+		else
+		{
+			component.characterSize = fTextStartSize;
+		}
 		// Team entry j maps to child icon_(j+1), so the prefab needs one icon per team entry.
 		// Empty slots are hidden and have their sprite cleared.
 		for (int j = 0; j < teamData.Count; j++)
@@ -647,6 +651,10 @@ public class ArenaMatchingBar : GameListItem
 		if (txtName.text.Length > 10)
 		{
 			txtName.characterSize = fStartCharName * 0.9f;
+		}
+		else
+		{
+			txtName.characterSize = fStartCharName;
 		}
 		txtLevel.Text = GameUtil.TEXT("arena_rank_level", js["lv"].ToString());
 		txtRank.Text = js["rank"].ToString();

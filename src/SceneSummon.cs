@@ -15,8 +15,8 @@ using LitJson;
 public class SceneSummon : MonoBehaviour
 {
     /// <summary>
-    /// Count passed to the result UI. OnBtClick sets it to 1 or 10; legendary and free draws leave
-    /// it unchanged, so they keep the last value.
+    /// Count passed to the result UI. OnBtClick sets it to 1 or 10; legendary and free draws set
+    /// it to 1.
     /// </summary>
     int m_nNumSummon = 1;
 
@@ -230,6 +230,7 @@ public class SceneSummon : MonoBehaviour
         StorySystem.SendGameMessage("summon");
         StorySystem.SendGameMessage("summon legend");
 
+        m_nNumSummon = 1;
         CallService.Use(this).Summon(CBSummon, "legen", 1);
     }
     
@@ -246,6 +247,7 @@ public class SceneSummon : MonoBehaviour
         StorySystem.SendGameMessage("summon");
         StorySystem.SendGameMessage("summon free");
 
+        m_nNumSummon = 1;
         CallService.Use(this).Summon(CBSummon, "free", 2);
     }
     

@@ -89,7 +89,7 @@ public class UnderWorldListItem : GameListItem
 		}
 		else
 		{
-			m_TextTime.SetActive(false);
+			m_TextTime.SetActive(true);
 		}
 		
 		GameStage stgUse = HeroDataBase.Stage(strMapId);

@@ -124,8 +124,8 @@ public class UserAvatar : GameListItem
             }
         }
 
-		// Ids above the six cached sprites, and negative ids, fall back to 1.
-		if(m_avatarId > m_arrSpritePicUse.Length || m_avatarId < 0)
+		// Ids above the six cached sprites, and ids below 1, fall back to 1.
+		if(m_avatarId > m_arrSpritePicUse.Length || m_avatarId < 1)
 		{
 			m_avatarId = 1;
 		}

@@ -68,6 +68,12 @@ public class ArenaTests
 			Assert.Contains("text_status: Defence lost", strOut);
 			Assert.Contains("bubble/text_taunt: Too easy.", strOut);
 			Assert.Contains("TauntMessageSelectorBox(Clone)/bt_taunt_5/text: See you in the arena!", strOut);
+
+			// A history tab whose reply fails stays unchosen, so a second tap asks again.
+			h.Reply("ArenaHistory", "{\"status\":\"0\",\"data\":{}}");
+			int nAsked = System.Text.RegularExpressions.Regex.Matches(h.ServerLog.ToString(), "ArenaHistory ").Count;
+			h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 8\nclick " + Box + "/DLG/bt_history\nframes 8\nclick " + Box + "/DLG/bt_history\nframes 8");
+			Assert.Equal(nAsked + 2, System.Text.RegularExpressions.Regex.Matches(h.ServerLog.ToString(), "ArenaHistory ").Count);
 		}
 	}
 

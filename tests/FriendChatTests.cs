@@ -137,16 +137,20 @@ public class FriendChatTests
 		}
 		Game.Start();
 		GameObject go = new GameObject("SceneSelectHeroForTest");
-		go.transform.Find("Canvas/char_select").gameObject.AddComponent<CharSelectionForTest>();
+		CharSelectionForTest picker = go.transform.Find("Canvas/char_select").gameObject.AddComponent<CharSelectionForTest>();
 		SceneSelectHeroForTest scene = go.AddComponent<SceneSelectHeroForTest>();
 		Game.Frames(1);
+		scene.OnHeroButton(0);
 		scene.OnEnemyButton(4);
+		int nPicks = 0;
+		picker.m_acOnClose += nId => nPicks++;
 		go.transform.Find("Canvas/char_select/hero_group/bt_0").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		go.transform.Find("Canvas/InputFieldHLV").GetComponent<UnityEngine.UI.InputField>().text = "7";
 		go.transform.Find("Canvas/InputFieldELV").GetComponent<UnityEngine.UI.InputField>().text = "0";
 		scene.OnButtonGo();
 		Game.Frames(1);
 		Assert.Equal(5, SceneBattleS.m_EnemySelected[4]);
+		Assert.Equal(1, nPicks);
 		Assert.Equal(6, SceneBattleS.s_nHeroLV);
 		Assert.Equal(0, SceneBattleS.s_nEnemyLV);
 		Assert.Equal("SceneBattleS", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
