@@ -9,8 +9,8 @@ using UnityEngine.Networking;
 /// The game's link to the chat server at url, over HTTP: StartConnect lists the rooms
 /// (myonroomload) and takes the player's guild room's messages, joinroom takes a room's messages
 /// (each: myonroomjoined with the newest), and every POLL_TIME seconds the messages newer than the
-/// last one heard, of the joined room and of the player's guild room, come in (myOnhearSomething). It keeps the newest public and guild
-/// message; a guild message heard sets m_bGuildMsgNoti.
+/// last one heard, of the joined room and of the player's guild room, come in (myOnhearSomething).
+/// It keeps the newest public and guild message; a guild message heard sets m_bGuildMsgNoti.
 /// </summary>
 public class socketmanager : MonoBehaviour
 {

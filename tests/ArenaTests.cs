@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -71,9 +72,9 @@ public class ArenaTests
 
 			// A history tab whose reply fails stays unchosen, so a second tap asks again.
 			h.Reply("ArenaHistory", "{\"status\":\"0\",\"data\":{}}");
-			int nAsked = System.Text.RegularExpressions.Regex.Matches(h.ServerLog.ToString(), "ArenaHistory ").Count;
+			int nAsked = Regex.Matches(h.ServerLog.ToString(), "ArenaHistory ").Count;
 			h.Run("SceneArena", "frames 5\nclick Button/bt_battle\nframes 8\nclick " + Box + "/DLG/bt_history\nframes 8\nclick " + Box + "/DLG/bt_history\nframes 8");
-			Assert.Equal(nAsked + 2, System.Text.RegularExpressions.Regex.Matches(h.ServerLog.ToString(), "ArenaHistory ").Count);
+			Assert.Equal(nAsked + 2, Regex.Matches(h.ServerLog.ToString(), "ArenaHistory ").Count);
 		}
 	}
 
