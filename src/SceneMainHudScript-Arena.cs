@@ -15,10 +15,6 @@ public class ArenaBonus : MonoBehaviour
 {
 	private static System.Action s_callback;
 
-	public ArenaBonus()
-	{
-	}
-
 	private void Start()
 	{
 	}
@@ -33,16 +29,16 @@ public class ArenaBonus : MonoBehaviour
 	/// </summary>
 	internal void SetData(int nNum)
 	{
-		HudInput hudInput = (HudInput)transform.Find("bt_claim").GetComponent(typeof(HudInput));
-		hudInput.SetMouseUpCallback(new System.Action<GameObject>(OnClaimBonus));
-		((TypogenicText)transform.Find("text_num").GetComponent(typeof(TypogenicText))).Text = GameUtil.COMMA_NUM(nNum);
+		HudInput hudInput = transform.Find("bt_claim").GetComponent<HudInput>();
+		hudInput.SetMouseUpCallback(OnClaimBonus);
+		transform.Find("text_num").GetComponent<TypogenicText>().Text = GameUtil.COMMA_NUM(nNum);
 	}
 
 	private void OnClaimBonus(GameObject go)
 	{
 		// The request runs asynchronously, and CBClaimArenaBonusDone receives a success flag and
 		// the raw response text later.
-		CallService.Use(this).ClaimArenaBonus(new System.Action<bool, string>(CBClaimArenaBonusDone));
+		CallService.Use(this).ClaimArenaBonus(CBClaimArenaBonusDone);
 	}
 
 	/// <summary>
@@ -54,22 +50,22 @@ public class ArenaBonus : MonoBehaviour
 		if (access)
 		{
 			JsonReader jsonReader = new JsonReader(result);
-			JsonData jsonData = JsonMapper.ToObject(jsonReader);
-			if (jsonData["status"].ToString() == "1")
+			JsonData js = JsonMapper.ToObject(jsonReader);
+			if (js["status"].ToString() == "1")
 			{
-				JsonData jsonData2 = jsonData["data"];
+				JsonData data = js["data"];
 				// The whole data block is merged into the save before arena_bonus is read from
 				// that same block. The popup therefore shows the amount the server granted, not
 				// the number passed to SetData.
-				GamePlay.data.UpdateGameSave(jsonData2, true);
-				int num = int.Parse(jsonData2["arena_bonus"].ToString());
+				GamePlay.data.UpdateGameSave(data, true);
+				int nBonus = int.Parse(data["arena_bonus"].ToString());
 				// The effect is spawned at the origin at z = -6 and moved onto the UI layer, so it
 				// draws with the interface rather than the scene.
-				GameObject gameObject = (GameObject)Object.Instantiate(Resources.Load("UI/itemPlay/itemDisplayEffect"), new Vector3(0f, 0f, -6f), Quaternion.identity);
-				CraftItemDisplay component = gameObject.GetComponent<CraftItemDisplay>();
-				component.SetItemData("arena_point", string.Empty + num, 0);
-				component.ChangeLayers(LayerMask.NameToLayer("UI"));
-				((TypogenicText)transform.Find("text_num").GetComponent(typeof(TypogenicText))).Text = "0";
+				GameObject goEffect = (GameObject)Object.Instantiate(Resources.Load("UI/itemPlay/itemDisplayEffect"), new Vector3(0f, 0f, -6f), Quaternion.identity);
+				CraftItemDisplay itemDisplay = goEffect.GetComponent<CraftItemDisplay>();
+				itemDisplay.SetItemData("arena_point", string.Empty + nBonus, 0);
+				itemDisplay.ChangeLayers(LayerMask.NameToLayer("UI"));
+				transform.Find("text_num").GetComponent<TypogenicText>().Text = "0";
 				SendAnalytic.SendGetArenaBonus();
 			}
 		}
@@ -115,13 +111,9 @@ public class ArenaHistoryBar : GameListItem
 	/// </summary>
 	private float fTextStartSize = -1f;
 
-	public ArenaHistoryBar()
-	{
-	}
-
 	private void Start()
 	{
-		m_btFight = (HudInput)transform.Find("bt_fight").GetComponent(typeof(HudInput));
+		m_btFight = transform.Find("bt_fight").GetComponent<HudInput>();
 	}
 
 	private void Update()
@@ -151,7 +143,7 @@ public class ArenaHistoryBar : GameListItem
 		if (!CallService.Use(this).IsLoading())
 		{
 			int battlePower = GamePlay.GetTeam(9).GetBattlePower();
-			CallService.Use(this).ArenaBattle(m_strRivalId, battlePower, new System.Action<bool, string>(CBFight), nMode);
+			CallService.Use(this).ArenaBattle(m_strRivalId, battlePower, CBFight, nMode);
 		}
 	}
 
@@ -166,23 +158,23 @@ public class ArenaHistoryBar : GameListItem
 		if (bAccess)
 		{
 			JsonReader jsonReader = new JsonReader(strResult);
-			JsonData jsonData = JsonMapper.ToObject(jsonReader);
-			if (jsonData["status"].ToString() == "1")
+			JsonData js = JsonMapper.ToObject(jsonReader);
+			if (js["status"].ToString() == "1")
 			{
-				JsonData jsonData2 = jsonData["data"];
-				if (GameUtil.JsonDataContainsKey(jsonData2, "game_error"))
+				JsonData data = js["data"];
+				if (GameUtil.JsonDataContainsKey(data, "game_error"))
 				{
-					JsonData jsonData3 = jsonData2["game_error"];
-					if (jsonData3.ToString().Equals("arn_en_not_enough"))
+					JsonData jsError = data["game_error"];
+					if (jsError.ToString().Equals("arn_en_not_enough"))
 					{
 						GameUtil.ShowMessageBoxCANCEL(GameUtil.TEXT("arena_en_not_enough_header"), GameUtil.TEXT("arena_en_not_enough_desc"), delegate
 						{
 							GotoBattle(1);
 						}, null, "UI_12");
 					}
-					else if (jsonData3.Equals(string.Empty))
+					else if (jsError.Equals(string.Empty))
 					{
-						GamePlay.data.UpdateGameSave(jsonData2, true);
+						GamePlay.data.UpdateGameSave(data, true);
 						// SceneBattle reads the opponent from this shared static, so it must be
 						// set before the scene change.
 						GamePlay.m_jsRival = m_jsRival;
@@ -196,13 +188,13 @@ public class ArenaHistoryBar : GameListItem
 				}
 				else
 				{
-					GamePlay.data.UpdateGameSave(jsonData2, true);
+					GamePlay.data.UpdateGameSave(data, true);
 					GamePlay.m_jsRival = m_jsRival;
 					SceneBattle.s_ArenaBattleMode = 1;
 					SceneBattle.s_strArenaLogId = m_strArenaLogId;
 					SceneBattle.s_saveStoryWhenPassmap = null;
 					// Only this branch passes the reply to the guild bonus check.
-					GuildBuffData.CheckGuildBonus(jsonData2);
+					GuildBuffData.CheckGuildBonus(data);
 					ABLoader.UnloadAll(false);
 					SceneManage.SetNextSceneNameFade("SceneBattle", false, false);
 				}
@@ -227,80 +219,79 @@ public class ArenaHistoryBar : GameListItem
 			return;
 		}
 		m_strArenaLogId = js["arena_log_id"].ToString();
-		TextMesh component = transform.Find("player_info/text_name").GetComponent<TextMesh>();
-		TypogenicText component2 = transform.Find("player_info/text_level").GetComponent<TypogenicText>();
-		TypogenicText component3 = ((Component)transform.Find("arena_point/text")).GetComponent<TypogenicText>();
-		TypogenicText component4 = ((Component)transform.Find("text_time")).GetComponent<TypogenicText>();
-		TypogenicText component5 = ((Component)transform.Find("text_status")).GetComponent<TypogenicText>();
-		TypogenicText component6 = ((Component)transform.Find("text_battle_point")).GetComponent<TypogenicText>();
-		TypogenicText component7 = ((Component)transform.Find("text_rank_point")).GetComponent<TypogenicText>();
-		m_arcaneUse = ((Component)transform.Find("player_info/arcane_card")).GetComponent<ArcaneListItem>();
-		HudInput hudInput = (HudInput)transform.Find("bt_fight").GetComponent(typeof(HudInput));
-		m_btFight = (HudInput)transform.Find("bt_fight").GetComponent(typeof(HudInput));
-		TypogenicText component8 = ((Component)transform.Find("player_info/bubble/text_taunt")).GetComponent<TypogenicText>();
-		UserAvatar component9 = ((Component)transform.Find("player_info/icon")).GetComponent<UserAvatar>();
-		NationalityFlag component10 = ((Component)transform.Find("player_info/flag")).GetComponent<NationalityFlag>();
-		GuildEmblem component11 = ((Component)transform.Find("player_info/guild_icon")).GetComponent<GuildEmblem>();
-		TextMesh component12 = ((Component)transform.Find("player_info/guild_icon/text_guild_name")).GetComponent<TextMesh>();
-		component9.m_avatarId = int.Parse(m_jsRival["pic_id"].ToString());
-		component9.strUrl = m_jsRival["fbid"].ToString();
-		component9.ShowPic();
-		component10.m_flagId = int.Parse(m_jsRival["n_id"].ToString());
-		component10.ShowFlagPic();
+		TextMesh txtName = transform.Find("player_info/text_name").GetComponent<TextMesh>();
+		TypogenicText txtLevel = transform.Find("player_info/text_level").GetComponent<TypogenicText>();
+		TypogenicText txtArenaPoint = transform.Find("arena_point/text").GetComponent<TypogenicText>();
+		TypogenicText txtTime = transform.Find("text_time").GetComponent<TypogenicText>();
+		TypogenicText txtStatus = transform.Find("text_status").GetComponent<TypogenicText>();
+		TypogenicText txtBattlePower = transform.Find("text_battle_point").GetComponent<TypogenicText>();
+		TypogenicText txtRank = transform.Find("text_rank_point").GetComponent<TypogenicText>();
+		m_arcaneUse = transform.Find("player_info/arcane_card").GetComponent<ArcaneListItem>();
+		m_btFight = transform.Find("bt_fight").GetComponent<HudInput>();
+		TypogenicText txtTaunt = transform.Find("player_info/bubble/text_taunt").GetComponent<TypogenicText>();
+		UserAvatar playerAvatar = transform.Find("player_info/icon").GetComponent<UserAvatar>();
+		NationalityFlag playerFlag = transform.Find("player_info/flag").GetComponent<NationalityFlag>();
+		GuildEmblem guildIcon = transform.Find("player_info/guild_icon").GetComponent<GuildEmblem>();
+		TextMesh txtGuildName = transform.Find("player_info/guild_icon/text_guild_name").GetComponent<TextMesh>();
+		playerAvatar.m_avatarId = int.Parse(m_jsRival["pic_id"].ToString());
+		playerAvatar.strUrl = m_jsRival["fbid"].ToString();
+		playerAvatar.ShowPic();
+		playerFlag.m_flagId = int.Parse(m_jsRival["n_id"].ToString());
+		playerFlag.ShowFlagPic();
 		// Both guild widgets are switched on first and then switched off again if the keys are
 		// missing, the name is empty or the emblem is not an integer. For example, guild_name ""
 		// with guild_emblem "5" still sets the emblem id and shows its picture, but both widgets
 		// end up hidden.
 		bool isActive = true;
-		((Component)((Component)component11).transform).gameObject.SetActive(isActive);
-		((Component)((Component)component12).transform).gameObject.SetActive(isActive);
+		guildIcon.gameObject.SetActive(isActive);
+		txtGuildName.gameObject.SetActive(isActive);
 		if (GameUtil.JsonDataContainsKey(js, "guild_name") && GameUtil.JsonDataContainsKey(js, "guild_emblem"))
 		{
-			component12.text = js["guild_name"].ToString();
-			if (component12.text.Equals(string.Empty))
+			txtGuildName.text = js["guild_name"].ToString();
+			if (txtGuildName.text.Equals(string.Empty))
 			{
 				isActive = false;
 			}
-			int result = 0;
-			if (!int.TryParse(js["guild_emblem"].ToString(), out result))
+			int nEmblemId = 0;
+			if (!int.TryParse(js["guild_emblem"].ToString(), out nEmblemId))
 			{
 				isActive = false;
 			}
 			else
 			{
-				component11.m_guildIconId = result;
-				component11.ShowGuildIconPic();
+				guildIcon.m_guildIconId = nEmblemId;
+				guildIcon.ShowGuildIconPic();
 			}
 		}
 		else
 		{
 			isActive = false;
 		}
-		((Component)((Component)component11).transform).gameObject.SetActive(isActive);
-		((Component)((Component)component12).transform).gameObject.SetActive(isActive);
+		guildIcon.gameObject.SetActive(isActive);
+		txtGuildName.gameObject.SetActive(isActive);
 		JsonData teamData = m_jsRival["hero"];
 		m_strRivalId = m_jsRival["pid"].ToString();
-		component.text = m_jsRival["dn"].ToString();
-		component2.Text = GameUtil.TEXT("arena_rank_level", m_jsRival["lv"].ToString());
-		component4.Text = js["time_ago"].ToString();
-		component7.Text = m_jsRival["rank"].ToString();
+		txtName.text = m_jsRival["dn"].ToString();
+		txtLevel.Text = GameUtil.TEXT("arena_rank_level", m_jsRival["lv"].ToString());
+		txtTime.Text = js["time_ago"].ToString();
+		txtRank.Text = m_jsRival["rank"].ToString();
 		string arcaneId = m_jsRival["ac"].ToString();
 		csRivalSlot.Clear();
-		int num = 0;
+		int nBattlePower = 0;
 		// Only slots whose cid is not "0" are counted. Heroes of 1200 and 800 plus one empty slot
 		// give a team power of 2000.
 		for (int i = 0; i < teamData.Count; i++)
 		{
-			JsonData jsonData = teamData[i];
-			if (!jsonData["cid"].Equals("0"))
+			JsonData jsHero = teamData[i];
+			if (!jsHero["cid"].Equals("0"))
 			{
 				CharacterSlot characterSlot = new CharacterSlot();
-				characterSlot.SetJSON(jsonData);
+				characterSlot.SetJSON(jsHero);
 				csRivalSlot.Add(characterSlot);
-				num += characterSlot.BattlePower(false);
+				nBattlePower += characterSlot.BattlePower(false);
 			}
 		}
-		component6.Text = string.Empty + num;
+		txtBattlePower.Text = string.Empty + nBattlePower;
 		ArcaneCardData arcaneCardData = HeroDataBase.get().Arcane(arcaneId);
 		bool canUse = false;
 		if (arcaneCardData != null)
@@ -310,131 +301,131 @@ public class ArenaHistoryBar : GameListItem
 			canUse = arcaneCardData.IsRivalCanUse(csRivalSlot.ToArray());
 		}
 		m_arcaneUse.SetData(arcaneCardData, canUse, true, false);
-		string result2 = js["status"].ToString();
-		string text = js["battle_type"].ToString();
-		string text2 = js["offence_status"].ToString();
-		string text3 = js["defence_status"].ToString();
-		string value = js["defence_revence"].ToString();
-		string value2 = js["revence_status"].ToString();
+		string strStatus = js["status"].ToString();
+		string strBattleType = js["battle_type"].ToString();
+		string strOffence = js["offence_status"].ToString();
+		string strDefence = js["defence_status"].ToString();
+		string strDefenceRevenge = js["defence_revence"].ToString();
+		string strRevenge = js["revence_status"].ToString();
 		// The placeholder stays unless a failed defence, offence or revenge replaces it with the
 		// taunt picked by taunt_msg.
-		component8.Text = ". . . . .";
-		int num2 = int.Parse(js["taunt_msg"].ToString());
+		txtTaunt.Text = ". . . . .";
+		int nTauntId = int.Parse(js["taunt_msg"].ToString());
 		// The three status checks run in order, and later ones override earlier ones. For example,
 		// defence "success" followed by revence_status "failed" first shows the arena point and
 		// the revenge button, then hides the point, disables the button and shows the
 		// revenge_failed mark.
-		if (text3.Equals("failed"))
+		if (strDefence.Equals("failed"))
 		{
-			((Component)transform.Find("arena_point")).gameObject.SetActive(false);
-			hudInput.Show();
-			component5.ColorBottomLeft = Color.yellow + Color.red;
-			component5.Text = GameUtil.TEXT("arena_history_defence_fail");
-			hudInput.m_bEnable = true;
-			((Component)((Component)m_btFight).transform.Find("revenge")).gameObject.SetActive(true);
-			((Component)((Component)m_btFight).transform.Find("revenge_failed")).gameObject.SetActive(false);
-			((Component)((Component)m_btFight).transform.Find("revenge_success")).gameObject.SetActive(false);
-			component8.Text = Taunt.GetTaunt(num2);
+			transform.Find("arena_point").gameObject.SetActive(false);
+			m_btFight.Show();
+			txtStatus.ColorBottomLeft = Color.yellow + Color.red;
+			txtStatus.Text = GameUtil.TEXT("arena_history_defence_fail");
+			m_btFight.m_bEnable = true;
+			m_btFight.transform.Find("revenge").gameObject.SetActive(true);
+			m_btFight.transform.Find("revenge_failed").gameObject.SetActive(false);
+			m_btFight.transform.Find("revenge_success").gameObject.SetActive(false);
+			txtTaunt.Text = Taunt.GetTaunt(nTauntId);
 		}
-		else if (text3.Equals("success"))
+		else if (strDefence.Equals("success"))
 		{
-			((Component)transform.Find("arena_point")).gameObject.SetActive(true);
-			hudInput.Show();
-			component5.ColorBottomLeft = Color.green;
-			component5.Text = GameUtil.TEXT("arena_history_defence_success");
-			hudInput.m_bEnable = true;
-			((Component)((Component)m_btFight).transform.Find("revenge")).gameObject.SetActive(true);
-			((Component)((Component)m_btFight).transform.Find("revenge_failed")).gameObject.SetActive(false);
-			((Component)((Component)m_btFight).transform.Find("revenge_success")).gameObject.SetActive(false);
+			transform.Find("arena_point").gameObject.SetActive(true);
+			m_btFight.Show();
+			txtStatus.ColorBottomLeft = Color.green;
+			txtStatus.Text = GameUtil.TEXT("arena_history_defence_success");
+			m_btFight.m_bEnable = true;
+			m_btFight.transform.Find("revenge").gameObject.SetActive(true);
+			m_btFight.transform.Find("revenge_failed").gameObject.SetActive(false);
+			m_btFight.transform.Find("revenge_success").gameObject.SetActive(false);
 		}
 		else
 		{
 			// When the defence status is neither "failed" nor "success", the fight button is
 			// hidden and disabled. The offence and revenge checks below do not show it again.
-			hudInput.m_bEnable = false;
-			hudInput.Hide();
-		}
-		if (text2.Equals("failed"))
-		{
-			((Component)transform.Find("arena_point")).gameObject.SetActive(false);
-			component5.ColorBottomLeft = Color.yellow + Color.red;
-			component5.Text = GameUtil.TEXT("arena_history_offence_fail");
-			component8.Text = Taunt.GetTaunt(num2);
-		}
-		else if (text2.Equals("success"))
-		{
-			((Component)transform.Find("arena_point")).gameObject.SetActive(true);
-			component5.ColorBottomLeft = Color.green;
-			component5.Text = GameUtil.TEXT("arena_history_offence_success");
-		}
-		if (value2.Equals("failed"))
-		{
-			((Component)transform.Find("arena_point")).gameObject.SetActive(false);
 			m_btFight.m_bEnable = false;
-			((Component)((Component)m_btFight).transform.Find("revenge")).gameObject.SetActive(false);
-			((Component)((Component)m_btFight).transform.Find("revenge_failed")).gameObject.SetActive(true);
-			((Component)((Component)m_btFight).transform.Find("revenge_success")).gameObject.SetActive(false);
-			component8.Text = Taunt.GetTaunt(num2);
+			m_btFight.Hide();
 		}
-		else if (value2.Equals("success"))
+		if (strOffence.Equals("failed"))
 		{
-			((Component)transform.Find("arena_point")).gameObject.SetActive(true);
+			transform.Find("arena_point").gameObject.SetActive(false);
+			txtStatus.ColorBottomLeft = Color.yellow + Color.red;
+			txtStatus.Text = GameUtil.TEXT("arena_history_offence_fail");
+			txtTaunt.Text = Taunt.GetTaunt(nTauntId);
+		}
+		else if (strOffence.Equals("success"))
+		{
+			transform.Find("arena_point").gameObject.SetActive(true);
+			txtStatus.ColorBottomLeft = Color.green;
+			txtStatus.Text = GameUtil.TEXT("arena_history_offence_success");
+		}
+		if (strRevenge.Equals("failed"))
+		{
+			transform.Find("arena_point").gameObject.SetActive(false);
 			m_btFight.m_bEnable = false;
-			((Component)((Component)m_btFight).transform.Find("revenge")).gameObject.SetActive(false);
-			((Component)((Component)m_btFight).transform.Find("revenge_failed")).gameObject.SetActive(false);
-			((Component)((Component)m_btFight).transform.Find("revenge_success")).gameObject.SetActive(true);
+			m_btFight.transform.Find("revenge").gameObject.SetActive(false);
+			m_btFight.transform.Find("revenge_failed").gameObject.SetActive(true);
+			m_btFight.transform.Find("revenge_success").gameObject.SetActive(false);
+			txtTaunt.Text = Taunt.GetTaunt(nTauntId);
+		}
+		else if (strRevenge.Equals("success"))
+		{
+			transform.Find("arena_point").gameObject.SetActive(true);
+			m_btFight.m_bEnable = false;
+			m_btFight.transform.Find("revenge").gameObject.SetActive(false);
+			m_btFight.transform.Find("revenge_failed").gameObject.SetActive(false);
+			m_btFight.transform.Find("revenge_success").gameObject.SetActive(true);
 		}
 		// The mesh is rebuilt before Height is read so the bubble is placed for the new taunt
 		// text. A height of 0.6 puts it at y = 0.4.
-		Vector3 localPosition = component8.transform.localPosition;
-		component8.RebuildMesh();
-		localPosition.y = component8.Height / 2f + 0.1f;
-		component8.transform.localPosition = localPosition;
-		component3.Text = "+ " + m_jsRival["point"]["win_point"];
+		Vector3 localPosition = txtTaunt.transform.localPosition;
+		txtTaunt.RebuildMesh();
+		localPosition.y = txtTaunt.Height / 2f + 0.1f;
+		txtTaunt.transform.localPosition = localPosition;
+		txtArenaPoint.Text = "+ " + m_jsRival["point"]["win_point"];
 		// The size is captured only on the first Init. A reused row therefore shrinks from the
 		// original size, so repeated calls do not compound the 0.9 factor.
 		if (fTextStartSize < 0f)
 		{
-			fTextStartSize = component.characterSize;
+			fTextStartSize = txtName.characterSize;
 		}
-		if (component.text.Length > 16)
+		if (txtName.text.Length > 16)
 		{
-			component.characterSize = fTextStartSize * 0.9f;
+			txtName.characterSize = fTextStartSize * 0.9f;
 		}
 		else
 		{
-			component.characterSize = fTextStartSize;
+			txtName.characterSize = fTextStartSize;
 		}
 		// Team entry j maps to child icon_(j+1), so the prefab needs one icon per team entry.
 		// Empty slots are hidden and have their sprite cleared.
 		for (int j = 0; j < teamData.Count; j++)
 		{
-			Transform transform = this.transform.Find("team_info/icon_" + (j + 1));
-			JsonData jsonData2 = teamData[j];
-			SpriteRenderer component13 = transform.GetComponent<SpriteRenderer>();
-			StarShow component14 = transform.Find("star").GetComponent<StarShow>();
-			TypogenicText component15 = transform.Find("text_limit").GetComponent<TypogenicText>();
-			if (jsonData2["cid"].Equals("0"))
+			Transform trIcon = transform.Find("team_info/icon_" + (j + 1));
+			JsonData jsHero = teamData[j];
+			SpriteRenderer sprIcon = trIcon.GetComponent<SpriteRenderer>();
+			StarShow starShow = trIcon.Find("star").GetComponent<StarShow>();
+			TypogenicText txtLimit = trIcon.Find("text_limit").GetComponent<TypogenicText>();
+			if (jsHero["cid"].Equals("0"))
 			{
-				component13.sprite = null;
-				transform.gameObject.SetActive(false);
+				sprIcon.sprite = null;
+				trIcon.gameObject.SetActive(false);
 			}
 			else
 			{
 				// Hero data is looked up by "he" plus the hid value from the team entry.
-				GameCharacterData gameCharacterData = HeroDataBase.CharData("he" + jsonData2["hid"]);
-				transform.gameObject.SetActive(true);
-				component13.sprite = gameCharacterData.GetCharIcon();
-				component14.ShowStar(gameCharacterData.Stars);
+				GameCharacterData gameCharacterData = HeroDataBase.CharData("he" + jsHero["hid"]);
+				trIcon.gameObject.SetActive(true);
+				sprIcon.sprite = gameCharacterData.GetCharIcon();
+				starShow.ShowStar(gameCharacterData.Stars);
 				// A cl above zero shows as a plus label: 3 becomes "+3", and 0 clears the label.
-				int num3 = int.Parse(jsonData2["cl"].ToString());
-				if (num3 > 0)
+				int nLimit = int.Parse(jsHero["cl"].ToString());
+				if (nLimit > 0)
 				{
-					component15.Text = "+" + num3;
+					txtLimit.Text = "+" + nLimit;
 				}
 				else
 				{
-					component15.Text = string.Empty;
+					txtLimit.Text = string.Empty;
 				}
 			}
 		}
@@ -498,10 +489,6 @@ public class ArenaMatchingBar : GameListItem
 	/// </summary>
 	private float fStartCharName = -1f;
 
-	public ArenaMatchingBar()
-	{
-	}
-
 	private void Start()
 	{
 		m_btFight = transform.Find("bt_fight").GetComponent<HudInput>();
@@ -527,7 +514,7 @@ public class ArenaMatchingBar : GameListItem
 		if (!CallService.Use(this).IsLoading())
 		{
 			int battlePower = GamePlay.GetTeam(9).GetBattlePower();
-			CallService.Use(this).ArenaBattle(m_strRivalId, battlePower, new System.Action<bool, string>(CBFight), nMode);
+			CallService.Use(this).ArenaBattle(m_strRivalId, battlePower, CBFight, nMode);
 		}
 	}
 
@@ -541,25 +528,25 @@ public class ArenaMatchingBar : GameListItem
 		if (bAccess)
 		{
 			JsonReader jsonReader = new JsonReader(strResult);
-			JsonData jsonData = JsonMapper.ToObject(jsonReader);
-			if (jsonData["status"].ToString() == "1")
+			JsonData js = JsonMapper.ToObject(jsonReader);
+			if (js["status"].ToString() == "1")
 			{
-				JsonData jsonData2 = jsonData["data"];
-				if (GameUtil.JsonDataContainsKey(jsonData2, "game_error"))
+				JsonData data = js["data"];
+				if (GameUtil.JsonDataContainsKey(data, "game_error"))
 				{
-					JsonData jsonData3 = jsonData2["game_error"];
+					JsonData jsError = data["game_error"];
 					// Confirming the prompt sends the same opponent again with mode 1, and the
 					// reply comes back through this method.
-					if (jsonData3.ToString().Equals("arn_en_not_enough"))
+					if (jsError.ToString().Equals("arn_en_not_enough"))
 					{
 						GameUtil.ShowMessageBoxCANCEL(GameUtil.TEXT("arena_en_not_enough_header"), GameUtil.TEXT("arena_en_not_enough_desc"), delegate
 						{
 							GotoBattle(1);
 						}, null, "UI_12");
 					}
-					else if (jsonData3.Equals(string.Empty))
+					else if (jsError.Equals(string.Empty))
 					{
-						GamePlay.data.UpdateGameSave(jsonData2, true);
+						GamePlay.data.UpdateGameSave(data, true);
 						GamePlay.m_jsRival = m_jsRival;
 						SceneBattle.s_ArenaBattleMode = 0;
 						SceneBattle.s_saveStoryWhenPassmap = null;
@@ -569,13 +556,13 @@ public class ArenaMatchingBar : GameListItem
 				}
 				else
 				{
-					GamePlay.data.UpdateGameSave(jsonData2, true);
+					GamePlay.data.UpdateGameSave(data, true);
 					GamePlay.m_jsRival = m_jsRival;
 					// Unlike the history row, a successful matching fight always sets mode 0, even
 					// when the guild bonus check runs.
 					SceneBattle.s_ArenaBattleMode = 0;
 					SceneBattle.s_saveStoryWhenPassmap = null;
-					GuildBuffData.CheckGuildBonus(jsonData2);
+					GuildBuffData.CheckGuildBonus(data);
 					ABLoader.UnloadAll(false);
 					SceneManage.SetNextSceneNameFade("SceneBattle", false, false);
 				}
@@ -588,7 +575,7 @@ public class ArenaMatchingBar : GameListItem
 	}
 
 	/// <summary>
-	/// The first call caches every child component, using txtName as the marker. It also records
+	/// The first call caches every child sprIcon, using txtName as the marker. It also records
 	/// the name's starting size, so later calls on the same row skip the Find calls.
 	/// </summary>
 	public void Init(JsonData js)
@@ -617,8 +604,8 @@ public class ArenaMatchingBar : GameListItem
 		// The guild widgets follow the same rule as the history row: they are hidden unless both
 		// keys exist, the name is not empty and the emblem parses as an integer.
 		bool isActive = true;
-		((Component)((Component)guildIcon).transform).gameObject.SetActive(isActive);
-		((Component)((Component)txtGuildName).transform).gameObject.SetActive(isActive);
+		guildIcon.gameObject.SetActive(isActive);
+		txtGuildName.gameObject.SetActive(isActive);
 		if (GameUtil.JsonDataContainsKey(js, "guild_name") && GameUtil.JsonDataContainsKey(js, "guild_emblem"))
 		{
 			txtGuildName.text = js["guild_name"].ToString();
@@ -626,14 +613,14 @@ public class ArenaMatchingBar : GameListItem
 			{
 				isActive = false;
 			}
-			int result = 0;
-			if (!int.TryParse(js["guild_emblem"].ToString(), out result))
+			int nEmblemId = 0;
+			if (!int.TryParse(js["guild_emblem"].ToString(), out nEmblemId))
 			{
 				isActive = false;
 			}
 			else
 			{
-				guildIcon.m_guildIconId = result;
+				guildIcon.m_guildIconId = nEmblemId;
 				guildIcon.ShowGuildIconPic();
 			}
 		}
@@ -641,9 +628,9 @@ public class ArenaMatchingBar : GameListItem
 		{
 			isActive = false;
 		}
-		((Component)((Component)guildIcon).transform).gameObject.SetActive(isActive);
-		((Component)((Component)txtGuildName).transform).gameObject.SetActive(isActive);
-		JsonData jsonData = js["hero"];
+		guildIcon.gameObject.SetActive(isActive);
+		txtGuildName.gameObject.SetActive(isActive);
+		JsonData teamData = js["hero"];
 		m_strRivalId = js["pid"].ToString();
 		txtName.text = js["dn"].ToString();
 		// The history row shrinks names above 16 characters, but this row shrinks them above 10.
@@ -662,21 +649,21 @@ public class ArenaMatchingBar : GameListItem
 		txtArenaPoint.Text = "+ " + js["point"]["win_point"].ToString();
 		string arcaneId = js["ac"].ToString();
 		csRivalSlot.Clear();
-		int num = 0;
+		int nBattlePower = 0;
 		// Builds the opponent's hero slots, which are used both for the battle power total and for
 		// the arcane usability check below. Slots with cid "0" are left out.
-		for (int i = 0; i < jsonData.Count; i++)
+		for (int i = 0; i < teamData.Count; i++)
 		{
-			JsonData jsonData2 = jsonData[i];
-			if (!jsonData2["cid"].Equals("0"))
+			JsonData jsHero = teamData[i];
+			if (!jsHero["cid"].Equals("0"))
 			{
 				CharacterSlot characterSlot = new CharacterSlot();
-				characterSlot.SetJSON(jsonData2);
+				characterSlot.SetJSON(jsHero);
 				csRivalSlot.Add(characterSlot);
-				num += characterSlot.BattlePower(false);
+				nBattlePower += characterSlot.BattlePower(false);
 			}
 		}
-		txtBattlePower.Text = string.Empty + num;
+		txtBattlePower.Text = string.Empty + nBattlePower;
 		ArcaneCardData arcaneCardData = HeroDataBase.get().Arcane(arcaneId);
 		bool canUse = false;
 		if (arcaneCardData != null)
@@ -686,32 +673,32 @@ public class ArenaMatchingBar : GameListItem
 		m_arcaneUse.SetData(arcaneCardData, canUse, true, false);
 		// Each team entry j fills child icon_(j+1). Empty entries hide their icon, and a cl of 2
 		// shows "+2".
-		for (int j = 0; j < jsonData.Count; j++)
+		for (int j = 0; j < teamData.Count; j++)
 		{
-			Transform transform = this.transform.Find("team_info/icon_" + (j + 1));
-			JsonData jsonData3 = jsonData[j];
-			SpriteRenderer component = transform.GetComponent<SpriteRenderer>();
-			StarShow component2 = transform.Find("star").GetComponent<StarShow>();
-			TypogenicText component3 = transform.Find("text_limit").GetComponent<TypogenicText>();
-			if (jsonData3["cid"].Equals("0"))
+			Transform trIcon = transform.Find("team_info/icon_" + (j + 1));
+			JsonData jsHero = teamData[j];
+			SpriteRenderer sprIcon = trIcon.GetComponent<SpriteRenderer>();
+			StarShow starShow = trIcon.Find("star").GetComponent<StarShow>();
+			TypogenicText txtLimit = trIcon.Find("text_limit").GetComponent<TypogenicText>();
+			if (jsHero["cid"].Equals("0"))
 			{
-				component.sprite = null;
-				transform.gameObject.SetActive(false);
+				sprIcon.sprite = null;
+				trIcon.gameObject.SetActive(false);
 			}
 			else
 			{
-				GameCharacterData gameCharacterData = HeroDataBase.CharData("he" + jsonData3["hid"]);
-				transform.gameObject.SetActive(true);
-				component.sprite = gameCharacterData.GetCharIcon();
-				component2.ShowStar(gameCharacterData.Stars);
-				int num2 = int.Parse(jsonData3["cl"].ToString());
-				if (num2 > 0)
+				GameCharacterData gameCharacterData = HeroDataBase.CharData("he" + jsHero["hid"]);
+				trIcon.gameObject.SetActive(true);
+				sprIcon.sprite = gameCharacterData.GetCharIcon();
+				starShow.ShowStar(gameCharacterData.Stars);
+				int nLimit = int.Parse(jsHero["cl"].ToString());
+				if (nLimit > 0)
 				{
-					component3.Text = "+" + num2;
+					txtLimit.Text = "+" + nLimit;
 				}
 				else
 				{
-					component3.Text = string.Empty;
+					txtLimit.Text = string.Empty;
 				}
 			}
 		}
