@@ -65,7 +65,7 @@ public class GuildIconDialogList : GameListView{
 
 	public override GameObject GetListItem ()
 	{
-		GameObject item = (GameObject)Instantiate((GameObject)Resources.Load("icon/playerIcon/guild_pic_icon"));
+		GameObject item = Instantiate((GameObject)Resources.Load("icon/playerIcon/guild_pic_icon"));
 		item.transform.localScale = m_Drag.ItemStartScale();
 		return item;
 	}

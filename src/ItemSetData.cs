@@ -55,15 +55,15 @@ public class ItemSetData {
         this.m_spValue3 = jsDat["sp_v3"].ToString();
         this.m_spValue4 = jsDat["sp_v4"].ToString();
         this.m_strUnit = jsDat["unit"].ToString();
-        JsonData jsdat2 = jsDat["skilleffects"];
+        JsonData jsSkillEffects = jsDat["skilleffects"];
         this.m_skillEffect = new SkillEffect[jsDat["skilleffects"].Count];
         for (int i = 0; i < m_skillEffect.Length; i++) {
-            this.m_skillEffect[i] = new SkillEffect(HeroDataBase.SkillEffectUse(jsdat2[i].ToString()));
+            this.m_skillEffect[i] = new SkillEffect(HeroDataBase.SkillEffectUse(jsSkillEffects[i].ToString()));
         }
-        JsonData jsdat3 = jsDat["items"];
+        JsonData jsItems = jsDat["items"];
         this.m_sIdItemInSet = new List<string>();
-        for (int i = 0; i < jsdat3.Count; i++) {
-            this.m_sIdItemInSet.Add(jsdat3[i].ToString());
+        for (int i = 0; i < jsItems.Count; i++) {
+            this.m_sIdItemInSet.Add(jsItems[i].ToString());
         }
         // Must run after the sp_v fields are read, because the rates are parsed from them.
         this.CalIncreaseRate();

@@ -149,7 +149,7 @@ public class UnderWorldListBox : GameListView
 	}
 	public override GameObject GetListItem()
 	{
-		GameObject goTmp = (GameObject)GameObject.Instantiate((GameObject)Resources.Load("UI/underworld/UnderWorldBar"));
+		GameObject goTmp = GameObject.Instantiate((GameObject)Resources.Load("UI/underworld/UnderWorldBar"));
 		return goTmp;
 	}
 	public void EndDialog()

@@ -70,7 +70,7 @@ public class VipListBox : GameListView
 	}
 	public override GameObject GetListItem()
 	{
-		GameObject goTmp = (GameObject)GameObject.Instantiate((GameObject)Resources.Load("UI/optionSetting/vip_list_bar"));
+		GameObject goTmp = GameObject.Instantiate((GameObject)Resources.Load("UI/optionSetting/vip_list_bar"));
 		return goTmp;
 	}
 	/// <summary>
