@@ -15,7 +15,7 @@ public class GuildIconDialogList : GameListView{
 	protected override void SubStart ()
 	{
 		// 49 items at 7 per row gives 7 rows; item indices 0..48 map to emblem ids 1..49.
-		m_nDataCount = 49;
+		m_nDataCount = GuildEmblemData.GetGuildEmblemLength();
 		m_nNumColInRow = 7;
 		m_fOffsetX = 0.1f;
 		m_fOffsetY = 0.3f;
@@ -42,7 +42,7 @@ public class GuildIconDialogList : GameListView{
 
 		goList.GetComponent<HudInput>().m_Drag = m_Drag;
 		goList.GetComponent<HudInput>().SetMouseUpCallback(OnIconClick);
-		GuildEmblem gitemIcon = (GuildEmblem)goList.GetComponent<GuildEmblem>();
+		GuildEmblem gitemIcon = goList.GetComponent<GuildEmblem>();
 		gitemIcon.m_guildIconId = goList.ItemId + 1;
 		gitemIcon.ShowGuildIconPic();
 	}
