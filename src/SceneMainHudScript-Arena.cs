@@ -49,8 +49,8 @@ public class ArenaBonus : MonoBehaviour
 	{
 		if (access)
 		{
-			JsonReader jsonReader = new JsonReader(result);
-			JsonData js = JsonMapper.ToObject(jsonReader);
+			JsonReader reader = new JsonReader(result);
+			JsonData js = JsonMapper.ToObject(reader);
 			if (js["status"].ToString() == "1")
 			{
 				JsonData data = js["data"];
@@ -157,8 +157,8 @@ public class ArenaHistoryBar : GameListItem
 	{
 		if (bAccess)
 		{
-			JsonReader jsonReader = new JsonReader(strResult);
-			JsonData js = JsonMapper.ToObject(jsonReader);
+			JsonReader reader = new JsonReader(strResult);
+			JsonData js = JsonMapper.ToObject(reader);
 			if (js["status"].ToString() == "1")
 			{
 				JsonData data = js["data"];
@@ -527,8 +527,8 @@ public class ArenaMatchingBar : GameListItem
 	{
 		if (bAccess)
 		{
-			JsonReader jsonReader = new JsonReader(strResult);
-			JsonData js = JsonMapper.ToObject(jsonReader);
+			JsonReader reader = new JsonReader(strResult);
+			JsonData js = JsonMapper.ToObject(reader);
 			if (js["status"].ToString() == "1")
 			{
 				JsonData data = js["data"];
